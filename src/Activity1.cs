@@ -3,8 +3,6 @@ using Android.Content.PM;
 using Android.OS;
 using System;
 using System.Diagnostics;
-using static Android.Telephony.CarrierConfigManager;
-using Android.App.Admin;
 using Android.Views;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;

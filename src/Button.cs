@@ -6,8 +6,6 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using System;
 using System.Linq;
-using Android.Provider;
-using Android.Media;
 
 namespace MaskGame
 {

@@ -1,11 +1,9 @@
-using Android.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System;
-using static Android.App.ActionBar;
 using Rectangle = Microsoft.Xna.Framework.Rectangle;
 
 namespace MaskGame

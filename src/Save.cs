@@ -1,4 +1,3 @@
-using Android.Views;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;

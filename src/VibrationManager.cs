@@ -6,8 +6,6 @@ using Android.Content;
 using Android.OS;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using Android.App;
-using Android.Content.Res;
 using Xamarin.Essentials;
 using System.Threading;
 

@@ -1,0 +1,41 @@
+// Stand-ins for MonoGame's Android backend, which cannot be built here: AndroidGameActivity, and
+// the part of its Game that publishes the activity's View as a game service and gives the game
+// the phone's screen. Here a 1280x720 window stands for the screen and the mouse for the touch
+// screen (the touch panel needs the game's window, so this cannot happen before the game exists).
+// Game1 derives from MaskGame.Game, which C# finds before Microsoft.Xna.Framework.Game.
+using Android.App;
+using Android.OS;
+using Android.Views;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+
+namespace Microsoft.Xna.Framework
+{
+    public class AndroidGameActivity : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+    }
+}
+
+namespace MaskGame
+{
+    public class Game : Microsoft.Xna.Framework.Game
+    {
+        public Game()
+        {
+            Services.AddService(typeof(View), new View());
+            TouchPanel.EnableMouseTouchPoint = true;
+        }
+
+        protected override void Initialize()
+        {
+            var graphics = (GraphicsDeviceManager)Services.GetService(typeof(IGraphicsDeviceManager));
+            graphics.IsFullScreen = false;
+            graphics.ApplyChanges();
+            base.Initialize();
+        }
+    }
+}
