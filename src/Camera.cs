@@ -164,7 +164,7 @@ namespace MaskGame
 
 
                 // Zoom management
-                if (Menu.State == Menu.GameState.game)
+                if (Menu.State == Menu.MenuState.closed)
                 {
                     if (Input.holdboth && player.IsOnGround(world) && !player.transition)
                     {

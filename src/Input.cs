@@ -53,7 +53,7 @@ namespace MaskGame
         {
             // Skipped on the frame the menu state changes, so the touch that closes a menu is not
             // read as game input.
-            if (Menu.State == MenuState.ingame && Menu.PreviousState == MenuState.ingame)
+            if (Menu.State == Menu.MenuState.closed && Menu.PreviousState == Menu.MenuState.closed)
             {
                 right = false;
                 left = false;

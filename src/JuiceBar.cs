@@ -77,7 +77,7 @@ namespace MaskGame
             Jam.Parameters["jam_texture"].SetValue(jam_texture);
             Jam.Parameters["scroll"].SetValue(timer / 180 % 1);
             Jam.CurrentTechnique.Passes[0].Apply();
-            if (saved_player.CurrentForm != Player.PlayerForm.dead && saved_player.CurrentForm != Player.PlayerForm.normal && world.is_tutorial == false)
+            if (saved_player.CurrentForm != Player.PlayerForm.dead && saved_player.CurrentForm != Player.PlayerForm.unhabited && world.is_tutorial == false)
             {
                 empty_bar.ScreenDraw(spriteBatch, new Vector2(50, 30));
                 // Fill height is 3 to 163 texture rows; capping at 1 keeps overfull bars at 163,

@@ -84,7 +84,7 @@ namespace MaskGame
 		{
 			get
 			{
-				return 999999f;
+				return this.juice_value;
 			}
 
 			private set

@@ -67,6 +67,42 @@ namespace MaskGame
         public List<PhysicalObject> Particles;
         public List<PhysicalObject> RemovedParticles;
         public List<Sprite> furnitureSpriteList;
+
+        /// <summary>
+        /// Builds room ID at the local origin: the entrance at (0, 0) on top of the floor, the ground
+        /// the player crosses to the exit, the camera rail from entrance to exit, and its objects.
+        /// </summary>
+        public Room(int ID, Theme theme)
+        {
+            this.ID = ID;
+            this.theme = theme;
+            Ground = new List<Rectangle>();
+            CameraAnchors = new List<Vector2>();
+            Stuff = new List<PhysicalObject>();
+            furniture = new List<Furniture>();
+            NewStuff = new List<PhysicalObject>();
+            RemovedStuff = new List<PhysicalObject>();
+            StuffToAddNextRoom = new List<PhysicalObject>();
+            Particles = new List<PhysicalObject>();
+            RemovedParticles = new List<PhysicalObject>();
+            Entrance = new Vector2(0, 0);
+
+            switch (ID)
+            {
+                default:
+                    Ground.Add(new Rectangle(0, 0, 2400, 800));
+                    Exit = new Vector2(2400, 0);
+                    break;
+            }
+
+            if (CameraAnchors.Count == 0)
+            {
+                CameraAnchors.Add(Entrance);
+                CameraAnchors.Add(Exit);
+            }
+            GetFurniture(theme, 6);
+        }
+
         public static void LoadContent(ContentManager Content)
         {
             regular_ground= new Sprite(Content.Load<Texture2D>("texture/pipe_ground"), 1, 1);

@@ -26,6 +26,8 @@ namespace MaskGame
             neutral
         }
 
+        public static float gravity = 1f;
+
         public List<Rectangle> LoadedWorldHitbox;
         public static Sprite pipe_texture;
         Random r = new Random();
