@@ -1,13 +1,11 @@
 // Stand-ins for MonoGame's Android backend, which cannot be built here: AndroidGameActivity, and
 // the part of its Game that publishes the activity's View as a game service and gives the game
-// the phone's screen. Here a 1280x720 window stands for the screen and the mouse for the touch
-// screen (the touch panel needs the game's window, so this cannot happen before the game exists).
-// Game1 derives from MaskGame.Game, which C# finds before Microsoft.Xna.Framework.Game.
+// the phone's screen; here a 1280x720 window stands for the screen. Game1 derives from
+// MaskGame.Game, which C# finds before Microsoft.Xna.Framework.Game.
 using Android.App;
 using Android.OS;
 using Android.Views;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Microsoft.Xna.Framework
 {
@@ -27,7 +25,6 @@ namespace MaskGame
         public Game()
         {
             Services.AddService(typeof(View), new View());
-            TouchPanel.EnableMouseTouchPoint = true;
         }
 
         protected override void Initialize()

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+using Xunit;
+
+// Every test runs on the one thread that started the game, which owns its OpenGL context.
+[assembly: CollectionBehavior(DisableTestParallelization = true, MaxParallelThreads = 1)]
+
+namespace MaskGame.Tests
+{
+    /// <summary>
+    /// The game started as a player starts it, from the launcher through Activity1, in a fresh
+    /// home folder; its loop runs until the first screen shows, then tests step it frame by frame.
+    /// </summary>
+    public class GameFixture
+    {
+        public readonly string SavePath;
+        public readonly Game1 Game;
+        public readonly bool SaveWrittenAtStart;
+        public readonly int RoomAtStart;
+        public readonly Menu.MenuState StateAtStart;
+        public readonly bool TutorialSongAtStart;
+
+        static readonly MethodInfo update = typeof(Game1).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance);
+        static readonly FieldInfo worldField = typeof(Game1).GetField("world", BindingFlags.NonPublic | BindingFlags.Instance);
+        TimeSpan clock;
+
+        public GameFixture()
+        {
+            string home = Directory.CreateTempSubdirectory("maskgame-home").FullName;
+            Environment.SetEnvironmentVariable("HOME", home);
+            SavePath = Path.Combine(home, "Documents", "save.txt");
+
+            var watcher = new Thread(() =>
+            {
+                var deadline = DateTime.Now.AddSeconds(60);
+                Game1 game = null;
+                while (DateTime.Now < deadline && !(game != null && game.player != null && Menu.State == Menu.MenuState.closed && MusicManager.playedmusic != null))
+                {
+                    Thread.Sleep(50);
+                    game = Running();
+                }
+                Thread.Sleep(300);
+                game?.Exit();
+            });
+            watcher.Start();
+            Launcher.Main();
+            watcher.Join();
+
+            Game = Running();
+            SaveWrittenAtStart = File.Exists(SavePath);
+            RoomAtStart = Game.player.ObjectRoom.ID;
+            StateAtStart = Menu.State;
+            TutorialSongAtStart = MusicManager.playedmusic == MusicManager.tuto_song;
+        }
+
+        static Game1 Running()
+        {
+            var instance = typeof(Microsoft.Xna.Framework.Game).GetProperty("Instance", BindingFlags.NonPublic | BindingFlags.Static);
+            return instance.GetValue(null) as Game1;
+        }
+
+        public World World => (World)worldField.GetValue(Game);
+
+        /// <summary>Runs frames of Game1.Update, 60 to the second, with no finger on the screen.</summary>
+        public void Frames(int count = 1)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                clock += TimeSpan.FromTicks(166667);
+                update.Invoke(Game, new object[] { new GameTime(clock, TimeSpan.FromTicks(166667)) });
+            }
+        }
+
+        public GameTime Time()
+        {
+            clock += TimeSpan.FromTicks(166667);
+            return new GameTime(clock, TimeSpan.FromTicks(166667));
+        }
+
+        /// <summary>One finger at (x, y) of the 1280x720 screen.</summary>
+        public static TouchCollection Touch(TouchLocationState state, float x, float y)
+        {
+            return new TouchCollection(new[] { new TouchLocation(0, state, new Vector2(x, y)) });
+        }
+    }
+
+    [CollectionDefinition("game")]
+    public class GameCollection : ICollectionFixture<GameFixture>
+    {
+    }
+}
