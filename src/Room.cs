@@ -87,11 +87,177 @@ namespace MaskGame
             RemovedParticles = new List<PhysicalObject>();
             Entrance = new Vector2(0, 0);
 
+            // Every floor is 800 deep; a wall is a floor standing on end. Objects stand on the
+            // floor with their feet one unit above it.
+            Exit = new Vector2(2400, 0);
             switch (ID)
             {
+                case 1:
+                    // The start room: a shelf near the entrance to climb towards the secret mask.
+                    Floor(0, 0, 2400);
+                    Ground.Add(new Rectangle(0, -450, 200, 40));
+                    break;
+                case 96:
+                    // The white filler before the start room, closed on its left.
+                    Floor(0, 0, 2000);
+                    Ground.Add(new Rectangle(-400, -3000, 400, 3800));
+                    Exit = new Vector2(2000, 0);
+                    break;
+                case 153:
+                case 273:
+                    Floor(0, 0, 2400);
+                    break;
+                case 300:
+                    // The car biome opens on a traffic light: red sends a car at whoever crosses it.
+                    Floor(0, 0, 2400);
+                    Stuff.Add(new StopLight(new Vector2(1000, 0), this));
+                    break;
+                case 673:
+                    Floor(0, 0, 2400);
+                    furniture.Add(new TutorialText(Translator.Translate("the end"), new Vector2(300, -330)));
+                    break;
+                case 674:
+                case 675:
+                    // 674 offers the saber, 675 the shotgun.
+                    Floor(0, 0, 2400);
+                    Stuff.Add(new WeaponStand(new Vector2(1200, -100), this, ID - 674));
+                    break;
+                case 1001:
+                    // Slug tutorial: move, jump onto a step and over a gap, then punch a bear
+                    // and punch over two obstacles.
+                    Entrance = new Vector2(-400, 0);
+                    Ground.Add(new Rectangle(-800, -2000, 400, 2800));
+                    Floor(-400, 0, 2300);
+                    Ground.Add(new Rectangle(1300, -150, 600, 150));
+                    Floor(2100, 0, 4500);
+                    Ground.Add(new Rectangle(3900, -60, 80, 60));
+                    Ground.Add(new Rectangle(4900, -260, 120, 260));
+                    Ground.Add(new Rectangle(6200, -2000, 400, 2000));
+                    Text("S_press_right", 0, -330);
+                    Text("S_press_left", 600, -330);
+                    Text("S_charge_jump", 1150, -330);
+                    Text("S_air_control", 1800, -480);
+                    Text("S_double_tap", 2500, -330);
+                    Stuff.Add(new Bear(this, new Vector2(3100, -1)));
+                    Text("S_attack_move", 3400, -330);
+                    Text("S_attack_air", 4300, -330);
+                    Stuff.Add(new RespawnBloc(new Rectangle(1900, 300, 200, 100), this, new Vector2(1600, -151)));
+                    Stuff.Add(new Flag(this, new Vector2(5700, 0), 1));
+                    Exit = new Vector2(6200, 0);
+                    CameraAnchors.Add(new Vector2(-800, 0));
+                    CameraAnchors.Add(new Vector2(6600, 0));
+                    break;
+                case 1002:
+                    // Human tutorial: walk, jump onto a block, punch bears, then cross a gap under
+                    // a low ceiling that only a charged punch crosses, and kick down at a bear.
+                    Entrance = new Vector2(-400, 0);
+                    Ground.Add(new Rectangle(-800, -2000, 400, 2800));
+                    Floor(-400, 0, 4900);
+                    Ground.Add(new Rectangle(1600, -250, 400, 250));
+                    Ground.Add(new Rectangle(4100, -2000, 1450, 1780));
+                    Floor(4950, 100, 2650);
+                    Ground.Add(new Rectangle(7600, -2000, 400, 2900));
+                    Text("H_move", 200, -330);
+                    Text("H_charge_jump", 1000, -330);
+                    Text("H_double_tap", 2300, -330);
+                    Stuff.Add(new Bear(this, new Vector2(2900, -1)));
+                    Text("H_wait_attack", 3200, -330);
+                    Stuff.Add(new Bear(this, new Vector2(3800, -1)));
+                    Text("H_special_cross", 4120, -200);
+                    Stuff.Add(new RespawnBloc(new Rectangle(4500, 500, 450, 100), this, new Vector2(4250, -1)));
+                    Text("H_air_attack", 5600, -230);
+                    Stuff.Add(new Bear(this, new Vector2(6300, 99)));
+                    Stuff.Add(new Flag(this, new Vector2(7100, 100), 2));
+                    Exit = new Vector2(7600, 100);
+                    CameraAnchors.Add(new Vector2(-800, 0));
+                    CameraAnchors.Add(new Vector2(8000, 100));
+                    break;
+                case 1003:
+                    // Buff tutorial: punch a bear, jump onto a block and land beside a bear, roll,
+                    // bounce over a low wall and roll into bears.
+                    Entrance = new Vector2(-1600, 0);
+                    Ground.Add(new Rectangle(-2000, -2000, 400, 2800));
+                    Floor(-1600, 0, 7600);
+                    Ground.Add(new Rectangle(500, -300, 500, 300));
+                    Ground.Add(new Rectangle(3200, -120, 80, 120));
+                    Ground.Add(new Rectangle(6000, -2000, 400, 2000));
+                    Text("B_attack", -1450, -330);
+                    Stuff.Add(new Bear(this, new Vector2(-700, -1)));
+                    Text("B_jump", -200, -330);
+                    Text("B_land", 520, -620);
+                    Stuff.Add(new Bear(this, new Vector2(1300, -1)));
+                    Text("B_charge_attack", 1700, -330);
+                    Text("B_bounce", 2500, -330);
+                    Text("B_auto_attack", 3600, -330);
+                    Stuff.Add(new Bear(this, new Vector2(4300, -1)));
+                    Stuff.Add(new Bear(this, new Vector2(4600, -1)));
+                    Stuff.Add(new Flag(this, new Vector2(5400, 0), 3));
+                    Exit = new Vector2(6000, 0);
+                    CameraAnchors.Add(new Vector2(-2000, 0));
+                    CameraAnchors.Add(new Vector2(6400, 0));
+                    break;
+                case >= 130 and < 200:
+                    // Lab: glass tubes to break or jump, a juice box and a gunner.
+                    Floor(0, 0, 2400);
+                    Stuff.Add(ID % 2 == 0 ? new Tube(new Vector2(800, -1), this) : new Tube(new Vector2(800, -1), this, 2));
+                    Stuff.Add(new Tube(new Vector2(860, -1), this));
+                    Stuff.Add(new JuiceBox(new Vector2(1400, -1), this));
+                    Stuff.Add(ID % 2 == 0 ? new ShootGuy(new Vector2(2000, -1), this) : new EnnemyGuy(new Vector2(2000, -1), this));
+                    break;
+                case >= 250 and < 300:
+                    // Plant: a flower throws the player up a step, where an animal waits.
+                    Floor(0, 0, 1300);
+                    Floor(1300, -300, 1100);
+                    Stuff.Add(new Flower(new Vector2(1100, -8), this, new Vector2(0, -1)));
+                    Stuff.Add(ID % 2 == 0 ? new Dog(new Vector2(1900, -301), this) : new HeartGuy(new Vector2(1900, -301), this));
+                    Exit = new Vector2(2400, -300);
+                    break;
+                case > 300 and < 400:
+                    // Car: a traffic light and a walker it may send a car at.
+                    Floor(0, 0, 2400);
+                    Stuff.Add(new StopLight(new Vector2(1000, 0), this));
+                    Stuff.Add(new EnnemyGuy(new Vector2(1800, -1), this));
+                    break;
+                case >= 400 and < 500:
+                    // Mess: a bit of everything.
+                    Floor(0, 0, 2400);
+                    Stuff.Add(new EnnemyGuy(new Vector2(900, -1), this));
+                    Stuff.Add(new JuiceBox(new Vector2(1100, -1), this));
+                    Stuff.Add(new Tube(new Vector2(1300, -1), this));
+                    Stuff.Add(new ShootGuy(new Vector2(1700, -1), this));
+                    Stuff.Add(new HeartGuy(new Vector2(2100, -1), this));
+                    break;
+                case >= 2 and <= 47:
+                    // Rooms of every biome, by turns: tubes, a dog behind a breakable wall, a
+                    // walker, a walker guarding juice, a gunner, a charger.
+                    Floor(0, 0, 2400);
+                    switch (ID % 6)
+                    {
+                        case 0:
+                            Stuff.Add(new Tube(new Vector2(1000, -1), this));
+                            Stuff.Add(new Tube(new Vector2(1400, -1), this, 2));
+                            break;
+                        case 1:
+                            Stuff.Add(new BreakableWall(new Rectangle(1200, -150, 80, 150), regular_ground.Texture, this));
+                            Stuff.Add(new Dog(new Vector2(1700, -1), this));
+                            break;
+                        case 2:
+                            Stuff.Add(new EnnemyGuy(new Vector2(1400, -1), this));
+                            break;
+                        case 3:
+                            Stuff.Add(new JuiceBox(new Vector2(1200, -1), this));
+                            Stuff.Add(new EnnemyGuy(new Vector2(1600, -1), this, true));
+                            break;
+                        case 4:
+                            Stuff.Add(new ShootGuy(new Vector2(1700, -1), this));
+                            break;
+                        case 5:
+                            Stuff.Add(new HeartGuy(new Vector2(1600, -1), this));
+                            break;
+                    }
+                    break;
                 default:
-                    Ground.Add(new Rectangle(0, 0, 2400, 800));
-                    Exit = new Vector2(2400, 0);
+                    Floor(0, 0, 2400);
                     break;
             }
 
@@ -101,6 +267,16 @@ namespace MaskGame
                 CameraAnchors.Add(Exit);
             }
             GetFurniture(theme, 6);
+        }
+
+        void Floor(int x, int y, int width)
+        {
+            Ground.Add(new Rectangle(x, y, width, 800));
+        }
+
+        void Text(string key, int x, int y)
+        {
+            furniture.Add(new TutorialText(Translator.Translate(key), new Vector2(x, y)));
         }
 
         public static void LoadContent(ContentManager Content)
