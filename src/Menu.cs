@@ -486,13 +486,14 @@ namespace MaskGame
         }
 
         /// <summary>
-        /// Components are set directly because the state change happens outside Update, where the
-        /// transition check would not catch it.
+        /// Components and the menu song are set directly because the state change happens outside
+        /// Update, where the transition checks of the menu and the music would not catch it.
         /// </summary>
         public static void GoBackToTutorialMenu()
         {
             State = MenuState.tutoriels;
             GetMenuComponents(State);
+            MusicManager.PlaySong(MusicManager.menu, TimeSpan.Zero);
             game.InitGame();
         }
 
@@ -500,6 +501,7 @@ namespace MaskGame
         {
             State = MenuState.main;
             GetMenuComponents(State);
+            MusicManager.PlaySong(MusicManager.menu, TimeSpan.Zero);
             game.InitGame();
         }
 

@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
+using Microsoft.Xna.Framework.Media;
 using Xunit;
 
 // Every test runs on the one thread that started the game, which owns its OpenGL context.
@@ -23,6 +24,9 @@ namespace MaskGame.Tests
         public readonly int RoomAtStart;
         public readonly Menu.MenuState StateAtStart;
         public readonly bool TutorialSongAtStart;
+        public readonly Menu.MenuState StateAfterTutorial;
+        public readonly bool MenuSongAfterTutorial;
+        public readonly int TutorialsDoneInSave;
 
         static readonly MethodInfo update = typeof(Game1).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance);
         static readonly FieldInfo worldField = typeof(Game1).GetField("world", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -55,6 +59,20 @@ namespace MaskGame.Tests
             RoomAtStart = Game.player.ObjectRoom.ID;
             StateAtStart = Menu.State;
             TutorialSongAtStart = MusicManager.playedmusic == MusicManager.tuto_song;
+
+            // The new player reaches the flag of that first tutorial.
+            foreach (PhysicalObject stuff in Game.player.ObjectRoom.Stuff)
+            {
+                if (stuff is Flag)
+                {
+                    Game.player.FeetPosition = stuff.FeetPosition;
+                }
+            }
+            Frames(3);
+            StateAfterTutorial = Menu.State;
+            MenuSongAfterTutorial = MusicManager.playedmusic == MusicManager.menu && MediaPlayer.State == MediaState.Playing;
+            Save.GetSave();
+            TutorialsDoneInSave = Save.Instance.tutorials_done;
         }
 
         static Game1 Running()
@@ -79,6 +97,49 @@ namespace MaskGame.Tests
         {
             clock += TimeSpan.FromTicks(166667);
             return new GameTime(clock, TimeSpan.FromTicks(166667));
+        }
+
+        /// <summary>
+        /// A new run as a tap on the main menu starts it: the menu closes, the mask falls and the
+        /// slug stands up.
+        /// </summary>
+        public Player NewRun()
+        {
+            Game.InitGame();
+            Menu.State = Menu.MenuState.main;
+            Menu.PreviousState = Menu.MenuState.main;
+            Menu.GetMenuComponents(Menu.State);
+            if (Menu.Update(Time(), Touch(TouchLocationState.Released, 640, 360)))
+            {
+                Game.player.MaskFall();
+            }
+            Frames(80);
+            // The music follows the new form on a thread of its own; in play a second has passed.
+            Thread.Sleep(300);
+            return Game.player;
+        }
+
+        /// <summary>
+        /// Puts room id after the player's room, in place of the one generated there, and walks the
+        /// player into it.
+        /// </summary>
+        public Room Enter(int id, Room.Theme theme)
+        {
+            Player player = Game.player;
+            Room current = player.ObjectRoom;
+            foreach (Rectangle ground in current.NextRoom.Ground)
+            {
+                World.LoadedWorldHitbox.Remove(ground);
+            }
+            var room = new Room(id, theme);
+            room.PreviousRoom = current;
+            current.NextRoom = room;
+            room.SetEntrance();
+            World.LoadedWorldHitbox.AddRange(room.Ground);
+            player.FeetPosition = room.Entrance + new Vector2(100, -1);
+            player.Velocity = Vector2.Zero;
+            Frames(1);
+            return room;
         }
 
         /// <summary>One finger at (x, y) of the 1280x720 screen.</summary>

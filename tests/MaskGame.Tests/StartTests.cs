@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 namespace MaskGame.Tests
@@ -14,12 +13,15 @@ namespace MaskGame.Tests
         }
 
         [Fact]
-        public void FirstStartWritesTheSaveAndOpensTheFirstTutorial()
+        public void FirstStartWritesTheSaveOpensTheFirstTutorialThenTheMainMenu()
         {
             Assert.True(game.SaveWrittenAtStart);
             Assert.Equal(Menu.MenuState.closed, game.StateAtStart);
             Assert.Equal(1001, game.RoomAtStart);
             Assert.True(game.TutorialSongAtStart);
+            Assert.Equal(Menu.MenuState.main, game.StateAfterTutorial);
+            Assert.True(game.MenuSongAfterTutorial);
+            Assert.Equal(1, game.TutorialsDoneInSave);
         }
     }
 }

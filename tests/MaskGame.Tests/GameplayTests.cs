@@ -1,0 +1,171 @@
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace MaskGame.Tests
+{
+    [Collection("game")]
+    public class GameplayTests
+    {
+        readonly GameFixture game;
+
+        public GameplayTests(GameFixture game)
+        {
+            this.game = game;
+        }
+
+        [Theory]
+        [InlineData(2, Menu.MenuState.tutoriels)]
+        [InlineData(3, Menu.MenuState.tutoriels)]
+        public void ATutorialsFlagCompletesItAndReturnsToItsMenu(int tutorial, Menu.MenuState menu)
+        {
+            Save.Instance.tutorials_done = 1;
+            game.Game.PlayTuto(tutorial);
+            Player player = game.Game.player;
+            Assert.True(game.World.is_tutorial);
+            Assert.Equal(1000 + tutorial, player.ObjectRoom.ID);
+            player.FeetPosition = player.ObjectRoom.Stuff.OfType<Flag>().Single().FeetPosition;
+            game.Frames(2);
+            Assert.Equal(menu, Menu.State);
+            Assert.Equal(tutorial, Save.Instance.tutorials_done);
+            Assert.False(game.World.is_tutorial);
+        }
+
+        [Theory]
+        [InlineData(674, true, false)]
+        [InlineData(675, false, true)]
+        public void AWeaponStandGivesItsWeapon(int room, bool saber, bool shotgun)
+        {
+            Player player = game.NewRun();
+            Room weaponRoom = game.Enter(room, Room.Theme.japan);
+            game.Frames(30);
+            player.FeetPosition = weaponRoom.Stuff.OfType<WeaponStand>().Single().FeetPosition;
+            game.Frames(2);
+            Assert.Equal(saber, player.has_saber);
+            Assert.Equal(shotgun, player.has_shotgun);
+            Assert.Equal(saber, HUD.SabreIcon.enabled);
+            Assert.Equal(shotgun, HUD.ShotgunIcon.enabled);
+        }
+
+        [Fact]
+        public void ARedLightSendsACarAtThePlayerCrossingIt()
+        {
+            Player player = game.NewRun();
+            Room carRoom = game.Enter(300, Room.Theme.car);
+            StopLight light = carRoom.Stuff.OfType<StopLight>().Single();
+            Assert.Equal(StopLight.LightState.red, light.lightstate);
+            player.FeetPosition = light.FeetPosition;
+            player.Velocity = new Vector2(6, 0);
+            player.PlayerDirection = 1;
+            game.Frames(2);
+            Car car = carRoom.Stuff.OfType<Car>().Single();
+            Assert.True(car.FeetPosition.X > light.FeetPosition.X);
+        }
+
+        [Fact]
+        public void TheBuffBreaksTheStartWallAndTheSecretMaskUnlocks()
+        {
+            Player player = game.NewRun();
+            Room start = player.ObjectRoom;
+            BreakableWall wall = start.Stuff.OfType<BreakableWall>().Single();
+            Save.Instance.MasksUnlock[5] = false;
+
+            // A buff's hard landing strikes both its sides.
+            player.CurrentForm = Player.PlayerForm.buff;
+            player.CurrentState = Player.PlayerState.land;
+            player.HurtboxSize = new Vector2(90, 115);
+            player.FeetPosition = new Vector2(wall.Hurtbox.Right + 50, -1);
+            game.Frames(2);
+            Assert.DoesNotContain(wall, start.Stuff);
+            Assert.NotEmpty(start.Particles.OfType<Debris>());
+
+            SecretMask mask = start.Stuff.OfType<SecretMask>().Single();
+            player.FeetPosition = mask.FeetPosition;
+            game.Frames(2);
+            Assert.DoesNotContain(mask, start.Stuff);
+            Assert.True(Save.Instance.MasksUnlock[5]);
+            Assert.Same(Mask.GetMask(5).sprite, Player.MaskSprite);
+        }
+
+        [Fact]
+        public void AnEnemyHitTwiceDiesCountsAKillAndLeavesACorpse()
+        {
+            Player player = game.NewRun();
+            var guy = new EnnemyGuy(player.FeetPosition + new Vector2(300, 0), player.ObjectRoom, true);
+            player.ObjectRoom.Stuff.Add(guy);
+            for (int hit = 2; hit > 0; hit--)
+            {
+                player.CurrentState = Player.PlayerState.attack;
+                player.Velocity = new Vector2(10, 0);
+                player.FeetPosition = guy.FeetPosition - new Vector2(60, 0);
+                game.Frames(1);
+                Assert.Equal(hit - 1, guy.life);
+                Assert.Equal(Ennemy.EnemyState.knocked, guy.enemyState);
+                player.FeetPosition -= new Vector2(600, 0);
+                game.Frames(1);
+            }
+            game.Frames(120);
+            Assert.DoesNotContain(guy, player.ObjectRoom.Stuff);
+            Assert.Equal(1, game.World.KillCount);
+            Assert.True(player.ObjectRoom.Stuff.OfType<Corpse>().Any() || player.ObjectRoom.furniture.Count > 0);
+        }
+
+        [Fact]
+        public void JuiceCollectedPastTheTopOfTheBarTurnsTheSlugIntoTheHuman()
+        {
+            Player player = game.NewRun();
+            Assert.Equal(Player.PlayerForm.slug, player.CurrentForm);
+            for (int i = 0; i < 45; i++)
+            {
+                player.ObjectRoom.Stuff.Add(new JuiceParticle(player.Hurtbox.Center.ToVector2(), Vector2.Zero, player.ObjectRoom, 1));
+            }
+            game.Frames(3);
+            Assert.Equal(Player.PlayerForm.human, player.CurrentForm);
+            Assert.Equal(Player.PlayerState.slime_to_human, player.CurrentState);
+        }
+
+        [Theory]
+        [InlineData(0, 0, World.RunType.pacifist)]
+        [InlineData(2, 0, World.RunType.neutral)]
+        [InlineData(2, 1, World.RunType.regular)]
+        public void JuiceAtZeroEndsTheRunWithItsType(int kills, int innocentHits, World.RunType runType)
+        {
+            Player player = game.NewRun();
+            game.World.KillCount = kills;
+            game.World.InnocentHitCount = innocentHits;
+            Save.Instance.HighScore = Save.Instance.HighPacificScore = Save.Instance.HighNeutralScore = 0;
+            // A car takes 35 juice from a slug that has 20.
+            player.ObjectRoom.Stuff.Add(new Car(player.FeetPosition, player.ObjectRoom));
+            game.Frames(3);
+            Assert.True(player.death);
+            Assert.Equal(Menu.MenuState.gameover, Menu.State);
+            Assert.Equal(runType == World.RunType.pacifist ? 1 : 0, Save.Instance.HighPacificScore);
+            Assert.Equal(runType == World.RunType.neutral ? 1 : 0, Save.Instance.HighNeutralScore);
+            Assert.Equal(1, Save.Instance.HighScore);
+        }
+
+        [Fact]
+        public void CrossingRoomsStreamsTheirGroundAndRaisesTheScore()
+        {
+            Player player = game.NewRun();
+            Room first = player.ObjectRoom;
+            for (int i = 0; i < 3; i++)
+            {
+                player.FeetPosition = player.ObjectRoom.Exit + new Vector2(100, -1);
+                game.Frames(1);
+            }
+            Room current = player.ObjectRoom;
+            Assert.Equal(4, current.index);
+            Assert.DoesNotContain(first.Ground[0], game.World.LoadedWorldHitbox);
+            Assert.DoesNotContain(current.PreviousRoom.PreviousRoom.Ground[0], game.World.LoadedWorldHitbox);
+            Assert.Contains(current.PreviousRoom.Ground[0], game.World.LoadedWorldHitbox);
+            Assert.Contains(current.NextRoom.Ground[0], game.World.LoadedWorldHitbox);
+
+            Save.Instance.HighScore = 0;
+            game.World.InnocentHitCount = game.World.KillCount = 1;
+            player.ObjectRoom.Stuff.Add(new Car(player.FeetPosition, player.ObjectRoom));
+            game.Frames(3);
+            Assert.Equal(4, Save.Instance.HighScore);
+        }
+    }
+}
