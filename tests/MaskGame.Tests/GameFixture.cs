@@ -105,6 +105,9 @@ namespace MaskGame.Tests
         /// </summary>
         public Player NewRun()
         {
+            // The music follows each new form on a thread of its own, which must end before the
+            // next switch; in play, a second or more passes between them.
+            Thread.Sleep(300);
             Game.InitGame();
             Menu.State = Menu.MenuState.main;
             Menu.PreviousState = Menu.MenuState.main;
@@ -114,7 +117,6 @@ namespace MaskGame.Tests
                 Game.player.MaskFall();
             }
             Frames(80);
-            // The music follows the new form on a thread of its own; in play a second has passed.
             Thread.Sleep(300);
             return Game.player;
         }
