@@ -144,6 +144,37 @@ namespace MaskGame.Tests
             return room;
         }
 
+        /// <summary>
+        /// What Game1.Update does with the fingers before gameplay: the menu reads them, then
+        /// the music and the vibrator follow.
+        /// </summary>
+        public void Frame(TouchCollection touches)
+        {
+            GameTime time = Time();
+            if (Menu.Update(time, touches))
+            {
+                Game.player.MaskFall();
+            }
+            MusicManager.Update(Game.player);
+            VibrationManager.Update(time);
+            SoundEffectPlayer.Update();
+        }
+
+        /// <summary>A finger lands on (x, y), then lifts.</summary>
+        public void Tap(float x, float y)
+        {
+            Frame(Touch(TouchLocationState.Pressed, x, y));
+            Frame(Touch(TouchLocationState.Released, x, y));
+        }
+
+        /// <summary>Opens a menu screen as the game does from another one.</summary>
+        public void Open(Menu.MenuState state)
+        {
+            Menu.State = state;
+            Menu.PreviousState = state;
+            Menu.GetMenuComponents(state);
+        }
+
         /// <summary>One finger at (x, y) of the 1280x720 screen.</summary>
         public static TouchCollection Touch(TouchLocationState state, float x, float y)
         {
