@@ -1,7 +1,7 @@
 // Stand-ins for MonoGame's Android backend, which cannot be built here: AndroidGameActivity, and
 // the part of its Game that publishes the activity's View as a game service and gives the game
-// the whole phone's screen; here a window as large as the display stands for it. Game1 derives from
-// MaskGame.Game, which C# finds before Microsoft.Xna.Framework.Game.
+// the whole phone's screen; here a window as large as the display stands for that screen.
+// Game1 derives from MaskGame.Game, which C# finds before Microsoft.Xna.Framework.Game.
 using Android.App;
 using Android.OS;
 using Android.Views;
