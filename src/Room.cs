@@ -93,9 +93,11 @@ namespace MaskGame
             switch (ID)
             {
                 case 1:
-                    // The start room: a shelf near the entrance to climb towards the secret mask.
+                    // The start room: two steps, 270 and 540 up, climb to the secret mask in the
+                    // notch that Wall builds 800 up, left of the entrance.
                     Floor(0, 0, 2400);
-                    Ground.Add(new Rectangle(0, -450, 200, 40));
+                    Ground.Add(new Rectangle(300, -270, 300, 40));
+                    Ground.Add(new Rectangle(-200, -540, 350, 40));
                     break;
                 case 96:
                     // The white filler before the start room, closed on its left.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -145,10 +146,10 @@ namespace MaskGame.Tests
         }
 
         /// <summary>
-        /// What Game1.Update does with the fingers before gameplay: the menu reads them, then
-        /// the music and the vibrator follow.
+        /// What Game1.Update does with the fingers: the menu reads them, then the music and the
+        /// vibrator follow; when play is set, the game plays them as it does under no menu.
         /// </summary>
-        public void Frame(TouchCollection touches)
+        public void Frame(TouchCollection touches, bool play = false)
         {
             GameTime time = Time();
             if (Menu.Update(time, touches))
@@ -157,7 +158,40 @@ namespace MaskGame.Tests
             }
             MusicManager.Update(Game.player);
             VibrationManager.Update(time);
+            if (play)
+            {
+                Input.Update(touches);
+                Game.player.Update(time, World, Game.player);
+                World.Update(time, Game.player);
+                Camera.Update(Game.player, World);
+                HUD.Update(time, Game.player, World);
+            }
             SoundEffectPlayer.Update();
+        }
+
+        readonly bool[] held = new bool[2];
+
+        /// <summary>
+        /// Frames of play with a thumb held on the left and/or right half of the screen: a thumb
+        /// lands on the first frame it is held and lifts on the first frame it is not.
+        /// </summary>
+        public void Hold(int frames, bool left, bool right)
+        {
+            for (int frame = 0; frame < frames; frame++)
+            {
+                var touches = new List<TouchLocation>();
+                bool[] now = { left, right };
+                for (int id = 0; id < 2; id++)
+                {
+                    if (now[id] || held[id])
+                    {
+                        TouchLocationState state = !now[id] ? TouchLocationState.Released : held[id] ? TouchLocationState.Moved : TouchLocationState.Pressed;
+                        touches.Add(new TouchLocation(id, state, new Vector2(id == 0 ? 320 : 960, 400)));
+                    }
+                    held[id] = now[id];
+                }
+                Frame(new TouchCollection(touches.ToArray()), true);
+            }
         }
 
         /// <summary>A finger lands on (x, y), then lifts.</summary>

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -63,28 +64,69 @@ namespace MaskGame.Tests
         }
 
         [Fact]
-        public void TheBuffBreaksTheStartWallAndTheSecretMaskUnlocks()
+        public void TheBuffBreaksTheStartWallAndClimbsToTheSecretMask()
         {
             Player player = game.NewRun();
             Room start = player.ObjectRoom;
             BreakableWall wall = start.Stuff.OfType<BreakableWall>().Single();
+            SecretMask mask = start.Stuff.OfType<SecretMask>().Single();
             Save.Instance.MasksUnlock[5] = false;
+            // Juice past the top of the slug's bar, then of the human's, makes a buff.
+            foreach (int drops in new[] { 45, 120 })
+            {
+                for (int i = 0; i < drops; i++)
+                {
+                    start.Stuff.Add(new JuiceParticle(player.Hurtbox.Center.ToVector2(), Vector2.Zero, start, 1));
+                }
+                game.Hold(90, false, false);
+            }
+            Assert.Equal(Player.PlayerForm.buff, player.CurrentForm);
 
-            // A buff's hard landing strikes both its sides.
-            player.CurrentForm = Player.PlayerForm.buff;
-            player.CurrentState = Player.PlayerState.land;
-            player.HurtboxSize = new Vector2(90, 115);
-            player.FeetPosition = new Vector2(wall.Hurtbox.Right + 50, -1);
-            game.Frames(2);
+            // Against the wall, a buff's hard landing strikes both its sides.
+            WalkTo(player, -300);
+            Jump(player, 20, 0);
             Assert.DoesNotContain(wall, start.Stuff);
             Assert.NotEmpty(start.Particles.OfType<Debris>());
 
-            SecretMask mask = start.Stuff.OfType<SecretMask>().Single();
-            player.FeetPosition = mask.FeetPosition;
-            game.Frames(2);
+            // From the floor, a step, a second step by the ledge, then the notch.
+            WalkTo(player, 225);
+            Jump(player, 60, 1);
+            Assert.InRange(player.FeetPosition.Y, -272f, -268f);
+            WalkTo(player, 315);
+            Jump(player, 60, -1);
+            Assert.InRange(player.FeetPosition.Y, -542f, -538f);
+            WalkTo(player, -300);
+            Jump(player, 60, -1);
+            WalkTo(player, -400);
             Assert.DoesNotContain(mask, start.Stuff);
             Assert.True(Save.Instance.MasksUnlock[5]);
             Assert.Same(Mask.GetMask(5).sprite, Player.MaskSprite);
+        }
+
+        /// <summary>Holds the side of the screen toward x until the feet pass it, or a wall stops them.</summary>
+        void WalkTo(Player player, float x)
+        {
+            int side = Math.Sign(x - player.FeetPosition.X);
+            for (int i = 0; i < 120 && Math.Sign(x - player.FeetPosition.X) == side; i++)
+            {
+                game.Hold(1, side < 0, side > 0);
+            }
+            game.Hold(40, false, false);
+        }
+
+        /// <summary>
+        /// Holds both sides for charge frames, lifts both so the buff jumps straight up, then steers
+        /// toward side until it lands.
+        /// </summary>
+        void Jump(Player player, int charge, int side)
+        {
+            game.Hold(charge, true, true);
+            game.Hold(5, false, false);
+            for (int i = 0; i < 150 && (i < 5 || !player.IsOnGround(game.World)); i++)
+            {
+                game.Hold(1, side < 0, side > 0);
+            }
+            game.Hold(20, false, false);
         }
 
         [Fact]

@@ -36,7 +36,7 @@ namespace MaskGame.Tests
         {
             // The ledge of the start room's walled corner ends at x -200, from y -800 to -200.
             var (player, world) = NewRun();
-            var mask = new DroppedMask(new Vector2(-180, -500), new Vector2(-20, 0), Mask.GetMask(0).sprite, player.ObjectRoom);
+            var mask = new DroppedMask(new Vector2(-180, -400), new Vector2(-20, 0), Mask.GetMask(0).sprite, player.ObjectRoom);
             player.ObjectRoom.Stuff.Add(mask);
             world.Update(game.Time(), player);
             Assert.True(mask.wallcollision);
