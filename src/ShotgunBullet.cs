@@ -40,12 +40,12 @@ namespace MaskGame
                         {
                             tube.Break(Velocity / 5);
                         }
-                        else if (Object is JuiceBox juicebox)
+                    }
+                    else if (Object is JuiceBox juicebox)
+                    {
+                        if (juicebox.Hurtbox.Intersects(DestructionBox))
                         {
-                            if (juicebox.Hurtbox.Intersects(DestructionBox))
-                            {
-                                juicebox.Break();
-                            }
+                            juicebox.Break();
                         }
                     }
                 }

@@ -169,6 +169,17 @@ namespace MaskGame.Tests
             SoundEffectPlayer.Update();
         }
 
+        /// <summary>Drops of juice land on the player, then play goes on while a new form settles.</summary>
+        public void Feed(int drops)
+        {
+            Player player = Game.player;
+            for (int i = 0; i < drops; i++)
+            {
+                player.ObjectRoom.Stuff.Add(new JuiceParticle(player.Hurtbox.Center.ToVector2(), Vector2.Zero, player.ObjectRoom, 1));
+            }
+            Hold(90, false, false);
+        }
+
         readonly bool[] held = new bool[2];
 
         /// <summary>

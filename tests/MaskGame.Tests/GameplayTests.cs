@@ -33,9 +33,9 @@ namespace MaskGame.Tests
         }
 
         [Theory]
-        [InlineData(674, true, false)]
-        [InlineData(675, false, true)]
-        public void AWeaponStandGivesItsWeapon(int room, bool saber, bool shotgun)
+        [InlineData(674, true, false, Player.PlayerForm.human, 20)]
+        [InlineData(675, false, true, Player.PlayerForm.buff, 2)]
+        public void AWeaponStandGivesItsWeaponThatBreaksAJuiceBox(int room, bool saber, bool shotgun, Player.PlayerForm form, int frames_between_taps)
         {
             Player player = game.NewRun();
             Room weaponRoom = game.Enter(room, Room.Theme.japan);
@@ -46,6 +46,21 @@ namespace MaskGame.Tests
             Assert.Equal(shotgun, player.has_shotgun);
             Assert.Equal(saber, HUD.SabreIcon.enabled);
             Assert.Equal(shotgun, HUD.ShotgunIcon.enabled);
+
+            // The form that wields it taps twice toward a juice box: the buff's quick double tap
+            // fires the shotgun, the human's slower second tap sets off the saber dash.
+            game.Feed(45);
+            game.Feed(form == Player.PlayerForm.buff ? 120 : 0);
+            Assert.Equal(form, player.CurrentForm);
+            var box = new JuiceBox(player.FeetPosition + new Vector2(250, 0), weaponRoom);
+            weaponRoom.Stuff.Add(box);
+            game.Hold(30, false, false);
+            game.Hold(2, false, true);
+            game.Hold(frames_between_taps, false, false);
+            game.Hold(2, false, true);
+            game.Hold(30, false, false);
+            Assert.DoesNotContain(box, weaponRoom.Stuff);
+            Assert.NotEmpty(weaponRoom.Stuff.OfType<JuiceParticle>());
         }
 
         [Fact]
@@ -72,14 +87,8 @@ namespace MaskGame.Tests
             SecretMask mask = start.Stuff.OfType<SecretMask>().Single();
             Save.Instance.MasksUnlock[5] = false;
             // Juice past the top of the slug's bar, then of the human's, makes a buff.
-            foreach (int drops in new[] { 45, 120 })
-            {
-                for (int i = 0; i < drops; i++)
-                {
-                    start.Stuff.Add(new JuiceParticle(player.Hurtbox.Center.ToVector2(), Vector2.Zero, start, 1));
-                }
-                game.Hold(90, false, false);
-            }
+            game.Feed(45);
+            game.Feed(120);
             Assert.Equal(Player.PlayerForm.buff, player.CurrentForm);
 
             // Against the wall, a buff's hard landing strikes both its sides.
