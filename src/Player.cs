@@ -2582,9 +2582,9 @@ namespace MaskGame
 
 		private static Vector2 slime_hurtboxSize;
 
-		private static Vector2 human_hurtboxSize;
+		internal static Vector2 human_hurtboxSize;
 
-		private static Vector2 buff_hurtboxSize;
+		internal static Vector2 buff_hurtboxSize;
 
 		public int PlayerDirection;
 

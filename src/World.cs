@@ -606,6 +606,7 @@ namespace MaskGame
                 saved_player.ObjectRoom = new Room(1002, Room.Theme.bedrock);
                 saved_player.FeetPosition = new Vector2(460, -1);
                 saved_player.CurrentForm = Player.PlayerForm.human;
+                saved_player.HurtboxSize = Player.human_hurtboxSize;
                 saved_player.CurrentState = Player.PlayerState.slime_to_human;
             }
             if(tutoID == 3)
@@ -613,6 +614,7 @@ namespace MaskGame
                 saved_player.ObjectRoom = new Room(1003, Room.Theme.bedrock);
                 saved_player.FeetPosition = new Vector2(-1200, -1);
                 saved_player.CurrentForm = Player.PlayerForm.buff;
+                saved_player.HurtboxSize = Player.buff_hurtboxSize;
                 saved_player.CurrentState = Player.PlayerState.idle;
             }
             LoadedWorldHitbox.AddRange(saved_player.ObjectRoom.Ground);

@@ -16,13 +16,14 @@ namespace MaskGame.Tests
         }
 
         [Theory]
-        [InlineData(2, Menu.MenuState.tutoriels)]
-        [InlineData(3, Menu.MenuState.tutoriels)]
-        public void ATutorialsFlagCompletesItAndReturnsToItsMenu(int tutorial, Menu.MenuState menu)
+        [InlineData(2, Menu.MenuState.tutoriels, 60, 110)]
+        [InlineData(3, Menu.MenuState.tutoriels, 90, 115)]
+        public void ATutorialsFlagCompletesItAndReturnsToItsMenu(int tutorial, Menu.MenuState menu, int width, int height)
         {
             Save.Instance.tutorials_done = 1;
             game.Game.PlayTuto(tutorial);
             Player player = game.Game.player;
+            Assert.Equal(new Vector2(width, height), player.HurtboxSize);
             Assert.True(game.World.is_tutorial);
             Assert.Equal(1000 + tutorial, player.ObjectRoom.ID);
             player.FeetPosition = player.ObjectRoom.Stuff.OfType<Flag>().Single().FeetPosition;
