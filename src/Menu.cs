@@ -411,7 +411,7 @@ namespace MaskGame
                                 bool all_masks_locked = true;
                                 for(int i=m.DisplayIndex; i<m.DisplayIndex+8; i++)
                                 {
-                                    if (Save.Instance.MasksUnlock[m.ID] == true)
+                                    if (i < AllMasks.Count && Save.Instance.MasksUnlock[AllMasks[i].ID] == true)
                                     {
                                         all_masks_locked = false;
                                         break;

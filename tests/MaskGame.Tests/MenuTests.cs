@@ -191,6 +191,12 @@ namespace MaskGame.Tests
             Assert.IsType<LockButton>(buttons[2]);
             Assert.Same(Mask.unknown_mask.Texture, buttons[3].button_sprite.Texture);
 
+            // An unlocked mask in the second row starts that row 120 further left.
+            float rowStart = buttons[8].Position.X;
+            Save.Instance.MasksUnlock[6] = true;
+            game.Open(Menu.MenuState.masks);
+            Assert.Equal(rowStart - 120, Field<List<Button>>("ButtonList")[8].Position.X);
+
             for (int i = 0; i < 10; i++) game.Tap(426, 118);
             Assert.Equal(Menu.MenuState.masks, Menu.State);
             game.Tap(426, 118);
