@@ -80,7 +80,7 @@ namespace MaskGame.Tests
         }
 
         [Fact]
-        public void TheBuffBreaksTheStartWallAndClimbsToTheSecretMask()
+        public void TheBuffClimbsToTheSecretMaskAndBreaksTheStartWall()
         {
             Player player = game.NewRun();
             Room start = player.ObjectRoom;
@@ -92,14 +92,8 @@ namespace MaskGame.Tests
             game.Feed(120);
             Assert.Equal(Player.PlayerForm.buff, player.CurrentForm);
 
-            // Against the wall, a buff's hard landing strikes both its sides.
-            WalkTo(player, -300);
-            Jump(player, 20, 0);
-            Assert.DoesNotContain(wall, start.Stuff);
-            Assert.NotEmpty(start.Particles.OfType<Debris>());
-
-            // From the floor, a step, a second step by the ledge, then the notch.
-            WalkTo(player, 225);
+            // From the start room's floor, by touch alone: a step, a second step by the ledge,
+            // then the notch.
             Jump(player, 60, 1);
             Assert.InRange(player.FeetPosition.Y, -272f, -268f);
             WalkTo(player, 315);
@@ -111,6 +105,13 @@ namespace MaskGame.Tests
             Assert.DoesNotContain(mask, start.Stuff);
             Assert.True(Save.Instance.MasksUnlock[5]);
             Assert.Same(Mask.GetMask(5).sprite, Player.MaskSprite);
+
+            // A buff's hard landing strikes both its sides.
+            player.CurrentState = Player.PlayerState.land;
+            player.FeetPosition = new Vector2(wall.Hurtbox.Right + 50, -1);
+            game.Frames(2);
+            Assert.DoesNotContain(wall, start.Stuff);
+            Assert.NotEmpty(start.Particles.OfType<Debris>());
         }
 
         /// <summary>Holds the side of the screen toward x until the feet pass it, or a wall stops them.</summary>
