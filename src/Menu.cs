@@ -409,7 +409,7 @@ namespace MaskGame
                             if (m.DisplayIndex % 8 == 7)
                             {
                                 bool all_masks_locked = true;
-                                for(int i=m.DisplayIndex; i<m.DisplayIndex+8; i++)
+                                for(int i=m.DisplayIndex+1; i<=m.DisplayIndex+8; i++)
                                 {
                                     if (i < AllMasks.Count && Save.Instance.MasksUnlock[AllMasks[i].ID] == true)
                                     {

@@ -196,6 +196,11 @@ namespace MaskGame.Tests
             Save.Instance.MasksUnlock[6] = true;
             game.Open(Menu.MenuState.masks);
             Assert.Equal(rowStart - 120, Field<List<Button>>("ButtonList")[8].Position.X);
+            // Mask 15 ends the first row; it does not move the second.
+            Save.Instance.MasksUnlock[6] = false;
+            Save.Instance.MasksUnlock[15] = true;
+            game.Open(Menu.MenuState.masks);
+            Assert.Equal(rowStart, Field<List<Button>>("ButtonList")[8].Position.X);
 
             for (int i = 0; i < 10; i++) game.Tap(426, 118);
             Assert.Equal(Menu.MenuState.masks, Menu.State);
