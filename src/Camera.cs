@@ -58,9 +58,9 @@ namespace MaskGame
                 }
 
                 int i = 0;
-                // Finds the anchor pair around the look-ahead X. No bound check: past the last
-                // anchor this indexes out of range.
-                while (!(player.FeetPosition.X + ForwardScroll >= AnchorList[i].X && player.FeetPosition.X + ForwardScroll <= AnchorList[i + 1].X))
+                // Finds the anchor pair around the look-ahead X. Past the last anchor the last pair
+                // is kept.
+                while (i < AnchorList.Count - 2 && !(player.FeetPosition.X + ForwardScroll >= AnchorList[i].X && player.FeetPosition.X + ForwardScroll <= AnchorList[i + 1].X))
                 {
                     i++;
                 }

@@ -26,6 +26,9 @@ namespace MaskGame.Tests
             Assert.Equal(new Vector2(width, height), player.HurtboxSize);
             Assert.True(game.World.is_tutorial);
             Assert.Equal(1000 + tutorial, player.ObjectRoom.ID);
+            // The camera keeps its last rail past the room's last anchor.
+            player.FeetPosition = new Vector2(player.ObjectRoom.CameraAnchors.Last().X + 10, player.FeetPosition.Y);
+            game.Frames(1);
             player.FeetPosition = player.ObjectRoom.Stuff.OfType<Flag>().Single().FeetPosition;
             game.Frames(2);
             Assert.Equal(menu, Menu.State);
