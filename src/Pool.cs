@@ -106,8 +106,9 @@ namespace MaskGame
             float choice = (float)random.NextDouble() * overallTotal;
             int index;
             // Linear scan for the first cumulative total above the draw; a room with zero weight
-            // never gets picked, since its total equals the one before it.
-            for (index = 0; index < RoomIDs.Count && choice >= cumulative[RoomIDs[index]]; index++) ;
+            // never gets picked, since its total equals the one before it, unless every weight is
+            // zero and the scan stops at the last room.
+            for (index = 0; index < RoomIDs.Count - 1 && choice >= cumulative[RoomIDs[index]]; index++) ;
 
             return RoomIDs[index];
         }

@@ -64,6 +64,12 @@ namespace MaskGame.Tests
             Assert.Equal(3, third.index);
             Assert.Contains(third.Ground[0], world.LoadedWorldHitbox);
             Assert.DoesNotContain(fillerGround, world.LoadedWorldHitbox);
+
+            // So deep that every room's weight rounds to zero, a room is still drawn.
+            third.index = 1599;
+            player.FeetPosition = third.Entrance + new Vector2(5, -1);
+            world.Update(game.Time(), player);
+            Assert.Equal(1600, third.NextRoom.index);
         }
     }
 }
