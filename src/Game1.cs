@@ -221,7 +221,7 @@ namespace MaskGame
             graphics.IsFullScreen = true;
             var ScreenWidth = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width;
             var ScreenHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
-            GlobalResizeRatio = Math.Max((float)ScreenWidth / (float)graphics.PreferredBackBufferWidth, (float)ScreenWidth / (float)graphics.PreferredBackBufferHeight);
+            GlobalResizeRatio = Math.Max((float)ScreenWidth / (float)graphics.PreferredBackBufferWidth, (float)ScreenHeight / (float)graphics.PreferredBackBufferHeight);
         }
 
         protected override void Initialize()
@@ -231,9 +231,9 @@ namespace MaskGame
             float ScreenHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
             float Aspect1 = (float)ScreenWidth * (float)graphics.PreferredBackBufferHeight / (float)(graphics.PreferredBackBufferWidth);
             float Aspect2 = (float)ScreenHeight * (float)graphics.PreferredBackBufferWidth / (float)(graphics.PreferredBackBufferHeight);
-            if(Aspect1 > Aspect2)
+            if(Aspect2 > ScreenWidth)
             {
-                ScreenHeight = (float)ScreenWidth * graphics.PreferredBackBufferWidth / (float)(graphics.PreferredBackBufferHeight);
+                ScreenHeight = (float)ScreenWidth * graphics.PreferredBackBufferHeight / (float)(graphics.PreferredBackBufferWidth);
             }
             else
             {
