@@ -156,6 +156,7 @@ namespace MaskGame
                         move_right = true;
                         double_tap_right = true;
                         right_double_tap_waiting = false;
+                        right_double_tap_frames = 0;
                     }
                 }
                 if (left_double_tap_waiting == true)
@@ -174,6 +175,7 @@ namespace MaskGame
                         move_left = true;
                         double_tap_left = true;
                         left_double_tap_waiting = false;
+                        left_double_tap_frames = 0;
                     }
                 }
 
@@ -214,10 +216,11 @@ namespace MaskGame
                 if (move_right) { direction = 1; movement_direction = 1; }
                 if (move_left) { direction = -1; movement_direction = -1; }
                 if (move_right == false && move_left == false) { movement_direction = 0; }
-                // instant_direction keeps its last value and flips only when the opposite side is
-                // touched, so it never reads 0 once set.
+                // instant_direction starts at 0, takes the first side touched, then keeps its last
+                // value and flips only when the opposite side is touched, so it never reads 0 once
+                // set.
                 if (instant_direction==1) { if (left) { instant_direction = -1; } }
-                else { if (right) { instant_direction = 1; } }
+                else { if (right) { instant_direction = 1; } else if (left) { instant_direction = -1; } }
                 instant_control_direction = 0;
                 if (left && right == false) { instant_control_direction = -1; }
                 if (left == false && right) { instant_control_direction = 1; }

@@ -68,6 +68,25 @@ namespace MaskGame.Tests
         }
 
         [Fact]
+        public void EachDoubleTapOnASideHasTheWholeWindowForItsSecondTap()
+        {
+            game.NewRun();
+            foreach (bool right in new[] { true, false })
+            {
+                foreach (int frames_between_taps in new[] { 5, 10 })
+                {
+                    game.Hold(20, false, false);
+                    game.Hold(2, !right, right);
+                    game.Hold(frames_between_taps, false, false);
+                    game.Hold(1, !right, right);
+                    Assert.True(right ? Input.double_tap_right : Input.double_tap_left);
+                    // The second tap is held on, as to walk, so no new wait starts when it lifts.
+                    game.Hold(15, !right, right);
+                }
+            }
+        }
+
+        [Fact]
         public void ARedLightSendsACarAtThePlayerCrossingIt()
         {
             Player player = game.NewRun();
