@@ -38,7 +38,7 @@ namespace MaskGame
             user_music_volume = Save.Instance.MusicVolume;
             MediaPlayer.Volume = user_music_volume;
 
-            MediaPlayer.Play(menu);
+            PlaySong(menu, TimeSpan.Zero);
 		}
 
         /// <summary>
@@ -107,8 +107,9 @@ namespace MaskGame
             }
             if (special_music_volume > 1) special_music_volume = 1;
 
-            // This is updated last so a form change is seen on exactly one frame.
-            oldform = form;
+            // This is updated last, and only on frames of play that ran the form check above, so
+            // a form change made just before a menu opens is still seen once play goes on.
+            if (Menu.State == Menu.MenuState.closed && Menu.PreviousState == Menu.MenuState.closed) oldform = form;
         }
 
         /// <summary>
@@ -150,19 +151,28 @@ namespace MaskGame
             user_music_volume = v;
         }
 
+        static readonly object song_lock = new object();
+
+        /// <summary>
+        /// The form switch thread and the game thread both play songs here; the lock keeps the
+        /// recorded song the one that plays.
+        /// </summary>
         public static void PlaySong(Song song, TimeSpan timeSpan)
         {
-            // This is recorded before Play, so a failed start still counts as the current song and
-            // is not retried every frame.
-            playedmusic = song;
-            try
+            lock (song_lock)
             {
-                MediaPlayer.Play(song, timeSpan);              
+                // This is recorded before Play, so a failed start still counts as the current song
+                // and is not retried every frame.
+                playedmusic = song;
+                try
+                {
+                    MediaPlayer.Play(song, timeSpan);              
+                }
+                catch
+                {
+                    Console.WriteLine(song.Name);
+                }            
             }
-            catch
-            {
-                Console.WriteLine(song.Name);
-            }            
         }
 
         public static void Pause()

@@ -84,6 +84,22 @@ namespace MaskGame.Tests
             game.Tap(640, 410);
             Assert.Equal(Menu.MenuState.closed, Menu.State);
             Assert.Equal(MediaState.Playing, MediaPlayer.State);
+
+            // The slug turns human on the frame before the pause: its song follows once play goes on.
+            Player player = game.Game.player;
+            for (int i = 0; i < 45; i++)
+            {
+                player.ObjectRoom.Stuff.Add(new JuiceParticle(player.Hurtbox.Center.ToVector2(), Vector2.Zero, player.ObjectRoom, 1));
+            }
+            for (int i = 0; i < 10 && player.CurrentForm == Player.PlayerForm.slug; i++)
+            {
+                game.Hold(1, false, false);
+            }
+            game.Tap(640, 20);
+            game.Tap(640, 410);
+            game.Hold(2, false, false);
+            System.Threading.Thread.Sleep(300);
+            Assert.Same(MusicManager.form2, MusicManager.playedmusic);
         }
 
         [Fact]
