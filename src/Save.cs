@@ -106,6 +106,7 @@ namespace MaskGame
             Instance.MusicVolume = 1f;
             Instance.HighScore = 3;
             Instance.unlocked_tutorial = 1;
+            Instance.SaveVersion = 2;
             Instance.MasksUnlock = new List<bool>();
             for (int i = 0; i < Mask.masks_number; i++)
             {
@@ -123,8 +124,9 @@ namespace MaskGame
             Instance.MusicVolume = 1f;
             Instance.HighScore = 62;
             Instance.unlocked_tutorial = 3;
+            Instance.SaveVersion = 2;
             Instance.MasksUnlock = new List<bool>() { true, true,true, true, true, true, true, true, false, true, false, false, false, true, true};
-            for (int i = 0; i < Mask.masks_number; i++)
+            for (int i = Instance.MasksUnlock.Count; i < Mask.masks_number; i++)
             {
                 Instance.MasksUnlock.Add(false);
 

@@ -318,6 +318,13 @@ namespace MaskGame.Tests
             Assert.Equal(0, Save.Instance.HighPacificScore);
             Assert.Equal(2, Save.Instance.tutorials_done);
 
+            // The recovery save is of the current version, so its score stays.
+            Save.GetCheatSaveRecover();
+            Save.SaveGame();
+            Save.Instance = null;
+            Save.GetSave();
+            Assert.Equal(62, Save.Instance.HighScore);
+
             File.WriteAllText(game.SavePath, "not a save");
             Save.Instance = null;
             Save.GetSave();
