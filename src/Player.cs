@@ -1774,9 +1774,10 @@ namespace MaskGame
 			}
 			Player.Jam.Parameters["jam_texture"].SetValue(Player.jam_texture);
 			// Frames per row is texture width / frameWidth. The x offset is the column times
-			// frameWidth, e.g. frame 5 of 4 per row sits at column 1.
+			// frameWidth and the y offset the row times frameHeight, e.g. frame 5 of 4 per row
+			// sits at column 1 of row 1.
 			float offset_x = (float)(this.CurrentSprite.frameIndex % (this.CurrentSprite.Texture.Width / this.CurrentSprite.frameWidth) * this.CurrentSprite.frameWidth);
-			float offset_y = (float)((this.CurrentSprite.frameIndex - this.CurrentSprite.frameIndex % (this.CurrentSprite.Texture.Width / this.CurrentSprite.frameWidth)) * this.CurrentSprite.frameHeight);
+			float offset_y = (float)(this.CurrentSprite.frameIndex / (this.CurrentSprite.Texture.Width / this.CurrentSprite.frameWidth) * this.CurrentSprite.frameHeight);
 			Player.Jam.Parameters["spritesheet_offset_x"].SetValue(offset_x);
 			Player.Jam.Parameters["spritesheet_offset_y"].SetValue(offset_y);
 			Player.Jam.Parameters["spritesheet_width"].SetValue((float)this.CurrentSprite.Texture.Width);

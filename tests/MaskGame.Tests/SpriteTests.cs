@@ -1,4 +1,6 @@
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace MaskGame.Tests
@@ -42,6 +44,22 @@ namespace MaskGame.Tests
             sprite.ResetAnimation();
             Assert.Equal(0, sprite.frameIndex);
             Assert.False(sprite.isOver);
+        }
+
+        [Fact]
+        public void ThePlayersBodyShaderIsGivenTheColumnAndRowOfItsFrame()
+        {
+            Player player = game.NewRun();
+            Texture2D texture = PhysicalObject.TubeSprite.Texture;
+            // Four frames to a row: frame 5 is the second of the second row.
+            player.CurrentSprite = new Sprite(8, texture.Width / 4, 10, 100, texture) { frameIndex = 5 };
+            var batch = new SpriteBatch(game.Game.GraphicsDevice);
+            batch.Begin();
+            player.DrawBody(batch);
+            batch.End();
+            var jam = (Effect)typeof(Player).GetField("Jam", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Equal(texture.Width / 4, jam.Parameters["spritesheet_offset_x"].GetValueSingle());
+            Assert.Equal(10, jam.Parameters["spritesheet_offset_y"].GetValueSingle());
         }
     }
 }
