@@ -31,7 +31,7 @@ namespace MaskGame
             // Touch positions are converted to the 1280x720 space that hitbox uses.
             Vector2 position = Input.To720(tc[0].Position);
 
-            if (tc[0].State == TouchLocationState.Pressed && hitbox.Contains(position))
+            if ((tc[0].State == TouchLocationState.Pressed || tc[0].State == TouchLocationState.Moved) && hitbox.Contains(position))
             {
                 if (button_sprite.scale < RegularScale * 1.2f)
                     button_sprite.scale += 0.08f;
