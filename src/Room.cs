@@ -677,13 +677,12 @@ namespace MaskGame
                     {
                         // The nested Next biases the count toward small values. With 12 requested
                         // and 4 floors, the inner call gives 0 to 3, so m is 0 to 2 before being
-                        // tripled. Since count starts at zero, each floor still gets at most one
-                        // placement attempt, and only when m is above zero.
+                        // tripled, and each floor gets m placement attempts.
                         int m = r.Next(0, r.Next(0, furniturenumber / this.Ground.Count + 1));
                         m *= 3;
                         int count = 0;
 
-                        if (count < m)
+                        while (count < m)
                         {
                             Sprite furniture = this.furnitureSpriteList[r.Next(0, this.furnitureSpriteList.Count)];
                             if (ground.Width  > furniture.frameWidth)
