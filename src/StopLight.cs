@@ -152,9 +152,9 @@ namespace MaskGame
                 case LightState.red:
 
                     // Red lasts 181 frames, since the light turns green on the first frame where
-                    // light_frames exceeds 180. Green then lasts 103 frames and orange 61, for a
-                    // full cycle of 345 frames.
-                    if (light_frames > 180) //Si on arrive à l'instant ou la lumiere passe au vert
+                    // light_frames exceeds green_frames, 180. Green then lasts red_frames + 1, 103
+                    // frames, and orange orange_frames + 1, 61, for a full cycle of 345 frames.
+                    if (light_frames > green_frames) //Si on arrive à l'instant ou la lumiere passe au vert
                     {
                         lightstate = LightState.green;
                         light_frames = 0;
@@ -216,7 +216,7 @@ namespace MaskGame
 
 
                 case LightState.orange:
-                    if (light_frames > 60)
+                    if (light_frames > orange_frames)
                     {
                         lightstate = LightState.red;
                         light_frames = 0;
@@ -229,7 +229,7 @@ namespace MaskGame
                     }
                     break;
                 case LightState.green:
-                    if (light_frames > 102f)
+                    if (light_frames > red_frames)
                     {
                         lightstate = LightState.orange;
                         light_frames = 0;
