@@ -2130,6 +2130,7 @@ namespace MaskGame
 					this.CurrentState = Player.PlayerState.crouch;
 					this.Velocity.Y = -16f;
 					this.Velocity.X = Bump.X / 2f;
+					return;
 				}
 				this.Velocity = Bump;
 				return;
