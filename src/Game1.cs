@@ -231,13 +231,13 @@ namespace MaskGame
             float ScreenHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
             float Aspect1 = (float)ScreenWidth * (float)graphics.PreferredBackBufferHeight / (float)(graphics.PreferredBackBufferWidth);
             float Aspect2 = (float)ScreenHeight * (float)graphics.PreferredBackBufferWidth / (float)(graphics.PreferredBackBufferHeight);
-            if(Aspect2 > ScreenWidth)
+            if(Aspect1 < ScreenHeight)
             {
-                ScreenHeight = (float)ScreenWidth * graphics.PreferredBackBufferHeight / (float)(graphics.PreferredBackBufferWidth);
+                ScreenHeight = Aspect1;
             }
             else
             {
-                ScreenWidth = (float)ScreenHeight * graphics.PreferredBackBufferWidth / (float)(graphics.PreferredBackBufferHeight);
+                ScreenWidth = Aspect2;
                 
             }
             // Input receives the same size the scale matrix is built from, so touch and drawing
