@@ -552,7 +552,7 @@ namespace MaskGame
 			}
 			this.PreviousState = this.CurrentState;
 			// Falling 20000 below the room entrance puts the player back at the entrance, at rest.
-			if (this.FeetPosition.Y > (float)this.ObjectRoom.Entrance.Y + 20000f)
+			if (this.FeetPosition.Y > this.ObjectRoom.Entrance.Y + 20000f)
 			{
 				this.FeetPosition = this.ObjectRoom.Entrance + new Vector2(0f, -1f);
 				this.Velocity = new Vector2(0f, 0f);
@@ -612,8 +612,8 @@ namespace MaskGame
 									// Restarts the slide animation for each push, so its end marks
 									// the next push.
 									this.CurrentSprite.ResetAnimation();
-									this.ApplyForce(new Vector2((float)(Input.movement_direction * 12), 0f));
-									SoundEffectPlayer.Play(Player.slime_slide, 0.65f, (float)PhysicalObject.r.Next(0, 4) * 0.1f);
+									this.ApplyForce(new Vector2(Input.movement_direction * 12, 0f));
+									SoundEffectPlayer.Play(Player.slime_slide, 0.65f, PhysicalObject.r.Next(0, 4) * 0.1f);
 									this.LoseJuice(0.5f, -this.Velocity, false, 0.5f, 0.5f, false);
 									this.PlayerDirection = Input.direction;
 								}
@@ -631,8 +631,8 @@ namespace MaskGame
 							else if (Input.movement_direction != 0)
 							{
 								this.CurrentSprite.ResetAnimation();
-								this.ApplyForce(new Vector2((float)(Input.movement_direction * 12), 0f));
-								SoundEffectPlayer.Play(Player.slime_slide, 0.65f, (float)PhysicalObject.r.Next(0, 4) * 0.1f);
+								this.ApplyForce(new Vector2(Input.movement_direction * 12, 0f));
+								SoundEffectPlayer.Play(Player.slime_slide, 0.65f, PhysicalObject.r.Next(0, 4) * 0.1f);
 								this.PlayerDirection = Input.direction;
 								this.CurrentState = Player.PlayerState.run;
 							}
@@ -659,8 +659,8 @@ namespace MaskGame
 								// holds give less and less extra height. Example: 30 frames give
 								// ln(121) = 4.80, an upward force of 23.5, and a juice cost of 30
 								// * 0.03 = 0.9.
-								this.ApplyForce(new Vector2(0f, 4.9f * (float)Math.Log((double)(4 * this.jumpcharge + 1)) * -1f));
-								this.LoseJuice((float)this.jumpcharge * 0.03f, new Vector2(0f, 1f), false, 0.5f, 0.5f, false);
+								this.ApplyForce(new Vector2(0f, 4.9f * (float)Math.Log(4 * this.jumpcharge + 1) * -1f));
+								this.LoseJuice(this.jumpcharge * 0.03f, new Vector2(0f, 1f), false, 0.5f, 0.5f, false);
 								this.jumpcharge = 0;
 								this.CurrentState = Player.PlayerState.jump;
 								SoundEffectPlayer.Play(Player.slime_small_sound, 1f, 0f);
@@ -677,13 +677,13 @@ namespace MaskGame
 							{
 								this.SlimePunch();
 							}
-							else if (this.Velocity.X * (float)Input.instant_control_direction < 0f && this.Velocity.X * this.Velocity.X < 50f)
+							else if (this.Velocity.X * Input.instant_control_direction < 0f && this.Velocity.X * this.Velocity.X < 50f)
 							{
-								this.ApplyForce(new Vector2((float)Input.instant_control_direction * 1.8f, 0f));
+								this.ApplyForce(new Vector2(Input.instant_control_direction * 1.8f, 0f));
 							}
 							else if (this.Velocity.X * this.Velocity.X < 22f)
 							{
-								this.ApplyForce(new Vector2((float)Input.instant_control_direction * 1.8f, 0f));
+								this.ApplyForce(new Vector2(Input.instant_control_direction * 1.8f, 0f));
 							}
 							break;
 						case Player.PlayerState.land:
@@ -716,7 +716,7 @@ namespace MaskGame
 								// 10.
 								if (this.Velocity.Y < 0f && this.Velocity.X * this.Velocity.X < 1f)
 								{
-									this.Velocity.X = (float)(14 * this.PlayerDirection);
+									this.Velocity.X = 14 * this.PlayerDirection;
 								}
 								else if (this.wallcollision && this.Velocity.X == 0f)
 								{
@@ -777,13 +777,13 @@ namespace MaskGame
 							Input.double_tap_waiting_frames = 0;
 							if (!this.IsOnGround(world))
 							{
-								if ((Input.right || Input.left) && this.Velocity.X * (float)Input.instant_direction < 0f)
+								if ((Input.right || Input.left) && this.Velocity.X * Input.instant_direction < 0f)
 								{
-									this.ApplyForce(new Vector2((float)Input.instant_direction * 1f, 0f));
+									this.ApplyForce(new Vector2(Input.instant_direction * 1f, 0f));
 								}
 								else if (this.Velocity.X * this.Velocity.X < 22f)
 								{
-									this.ApplyForce(new Vector2((float)Input.movement_direction * 1f, 0f));
+									this.ApplyForce(new Vector2(Input.movement_direction * 1f, 0f));
 								}
 							}
 							if (this.CurrentSprite.frame_event == 2)
@@ -801,7 +801,7 @@ namespace MaskGame
 							// third frame.
 							if (this.state_frames % 60 == 2)
 							{
-								this.LoseJuice(0.3f, new Vector2((float)(-(float)this.PlayerDirection * 3), -5f), false, 0.5f, 0.5f, false);
+								this.LoseJuice(0.3f, new Vector2(-this.PlayerDirection * 3, -5f), false, 0.5f, 0.5f, false);
 							}
 							if (Input.movement_direction == 0)
 							{
@@ -812,14 +812,14 @@ namespace MaskGame
 							{
 								// Accelerates by 1 a frame until the speed reaches 5 in the held
 								// direction.
-								if (Input.movement_direction == 1 && this.Velocity.X < (float)(Input.movement_direction * 5))
+								if (Input.movement_direction == 1 && this.Velocity.X < Input.movement_direction * 5)
 								{
-									this.ApplyForce(new Vector2((float)Input.movement_direction, 0f));
+									this.ApplyForce(new Vector2(Input.movement_direction, 0f));
 									this.PlayerDirection = Input.direction;
 								}
-								if (Input.movement_direction == -1 && this.Velocity.X > (float)(Input.movement_direction * 5))
+								if (Input.movement_direction == -1 && this.Velocity.X > Input.movement_direction * 5)
 								{
-									this.ApplyForce(new Vector2((float)Input.movement_direction, 0f));
+									this.ApplyForce(new Vector2(Input.movement_direction, 0f));
 									this.PlayerDirection = Input.direction;
 								}
 							}
@@ -866,8 +866,8 @@ namespace MaskGame
 									// 60 charge frames give ln(60*60*0.5 + 5) = ln(1805) = 7.49,
 									// truncated to 7, so 55 * 7 = 385 and an x force of 0.3 * 385
 									// = 115.5.
-									charge_frames = 55 * (int)Math.Log((double)charge_frames * (double)charge_frames * 0.5 + 5.0);
-									this.ApplyForce(new Vector2(0.3f * (float)this.PlayerDirection * (float)charge_frames, -1f));
+									charge_frames = 55 * (int)Math.Log((double)charge_frames * charge_frames * 0.5 + 5.0);
+									this.ApplyForce(new Vector2(0.3f * this.PlayerDirection * charge_frames, -1f));
 									this.LastTrailGenerated = this.FeetPosition;
 									this.ObjectRoom.Particles.Add(new Debris(this.FeetPosition, this.ObjectRoom, this.CurrentSprite, 20));
 									// charge_frames is reused here as the juice-cost input, so a
@@ -882,11 +882,11 @@ namespace MaskGame
 									// frames give 15 * 7 = 105, an x force of 31.5 and a juice
 									// cost of 105 * 0.025 = 2.625. One frame gives ln(5.5) = 1.7,
 									// so 15, a force of 4.5 and a cost of 0.375.
-									charge_frames = 15 * (int)Math.Log((double)charge_frames * (double)charge_frames * 0.5 + 5.0);
-									this.ApplyForce(new Vector2(0.3f * (float)this.PlayerDirection * (float)charge_frames, -1f));
+									charge_frames = 15 * (int)Math.Log((double)charge_frames * charge_frames * 0.5 + 5.0);
+									this.ApplyForce(new Vector2(0.3f * this.PlayerDirection * charge_frames, -1f));
 									SoundEffectPlayer.Play(Player.woosh, 1f, 0f);
 								}
-								this.LoseJuice((float)charge_frames * 0.025f, new Vector2((float)(Input.instant_direction * 10), 0f), false, 0.5f, 0.5f, false);
+								this.LoseJuice(charge_frames * 0.025f, new Vector2(Input.instant_direction * 10, 0f), false, 0.5f, 0.5f, false);
 							}
 							else if (Input.holdboth)
 							{
@@ -920,7 +920,7 @@ namespace MaskGame
 								this.wait_before_jump++;
 								if (this.wait_before_jump > 2)
 								{
-									SoundEffectPlayer.Play(Player.jumplight, 0.5f, Math.Min((float)this.jumpcharge / 100f, 1f));
+									SoundEffectPlayer.Play(Player.jumplight, 0.5f, Math.Min(this.jumpcharge / 100f, 1f));
 									SoundEffectPlayer.Play(Player.woosh, 1f, 0f);
 									this.wait_before_jump = 0;
 									int jump_direction;
@@ -937,10 +937,10 @@ namespace MaskGame
 									// Example: 30 frames give ln(91) = 4.51, so 24.8 up, plus 8
 									// sideways in the jump direction, at a cost of 30 * 0.06 = 1.8
 									// juice.
-									this.ApplyForce(new Vector2(0f, 5.5f * (float)Math.Log((double)(3 * this.jumpcharge + 1)) * -1f));
-									this.ApplyForce(new Vector2((float)(jump_direction * 8), 0f));
+									this.ApplyForce(new Vector2(0f, 5.5f * (float)Math.Log(3 * this.jumpcharge + 1) * -1f));
+									this.ApplyForce(new Vector2(jump_direction * 8, 0f));
 									this.PlayerDirection = jump_direction;
-									this.LoseJuice((float)this.jumpcharge * 0.06f, new Vector2(0f, 1f), false, 0.5f, 0.5f, false);
+									this.LoseJuice(this.jumpcharge * 0.06f, new Vector2(0f, 1f), false, 0.5f, 0.5f, false);
 									this.jumpcharge = 0;
 									this.CurrentState = Player.PlayerState.jump;
 								}
@@ -961,17 +961,17 @@ namespace MaskGame
 							{
 								// Human air control adds 2 toward the input below a speed of about
 								// 5.66. Reversing is still allowed up to about 6.32.
-								this.ApplyForce(new Vector2((float)(Input.movement_direction * 2), 0f));
+								this.ApplyForce(new Vector2(Input.movement_direction * 2, 0f));
 							}
-							else if (Math.Sign((float)Input.instant_control_direction * this.Velocity.X) < 0 && this.Velocity.X * this.Velocity.X < 40f)
+							else if (Math.Sign(Input.instant_control_direction * this.Velocity.X) < 0 && this.Velocity.X * this.Velocity.X < 40f)
 							{
-								this.ApplyForce(new Vector2((float)(Input.instant_control_direction * 2), 0f));
+								this.ApplyForce(new Vector2(Input.instant_control_direction * 2, 0f));
 							}
 							break;
 						case Player.PlayerState.air_attack:
 							if (this.CurrentSprite.frame_event == 2)
 							{
-								this.ApplyForce(new Vector2((float)(Input.direction * 10), 13f));
+								this.ApplyForce(new Vector2(Input.direction * 10, 13f));
 								this.PlayerDirection = Input.direction;
 								SoundEffectPlayer.Play(Player.woosh, 1f, 0f);
 							}
@@ -993,7 +993,7 @@ namespace MaskGame
 							}
 							if (this.Velocity.X == 0f)
 							{
-								this.ApplyForce(new Vector2((float)(this.PlayerDirection * 3), 0f));
+								this.ApplyForce(new Vector2(this.PlayerDirection * 3, 0f));
 							}
 							break;
 						case Player.PlayerState.attack:
@@ -1009,13 +1009,13 @@ namespace MaskGame
 									// The dash slows by 18% a frame, e.g. 30, 24.6, 20.2. The
 									// trail stops once speed drops to 5 or less.
 									this.Velocity.X = this.Velocity.X * 0.82f;
-									if (this.Velocity.X * (float)Math.Sign(this.Velocity.X) > 5f)
+									if (this.Velocity.X * Math.Sign(this.Velocity.X) > 5f)
 									{
 										float x;
 										// Leaves saber debris every 75 px from the last trail
 										// point up to the feet, in the facing direction. The last
 										// point is saved so the next frame continues the spacing.
-										for (x = this.LastTrailGenerated.X; (float)this.PlayerDirection * x < (float)this.PlayerDirection * this.FeetPosition.X; x += (float)(this.PlayerDirection * 75))
+										for (x = this.LastTrailGenerated.X; this.PlayerDirection * x < this.PlayerDirection * this.FeetPosition.X; x += this.PlayerDirection * 75)
 										{
 											this.ObjectRoom.Particles.Add(new Debris(new Vector2(x, this.FeetPosition.Y), this.ObjectRoom, this.CurrentSprite, 20));
 											if (x + 75f >= this.FeetPosition.X)
@@ -1037,7 +1037,7 @@ namespace MaskGame
 							{
 								this.LoseJuice(0.1f, -this.Velocity, false, 0.5f, 0.5f, false);
 							}
-							else if ((this.CurrentSprite == Player.human_punch || this.CurrentSprite == Player.human_after_saber) && this.CurrentSprite.isOver && this.Velocity.X * (float)this.PlayerDirection < 10f)
+							else if ((this.CurrentSprite == Player.human_punch || this.CurrentSprite == Player.human_after_saber) && this.CurrentSprite.isOver && this.Velocity.X * this.PlayerDirection < 10f)
 							{
 								this.CurrentState = Player.PlayerState.idle;
 								this.human_idle_count++;
@@ -1072,7 +1072,7 @@ namespace MaskGame
 						// Past 300 frames in buff form, every 5th frame drains 0.1 * sqrt(fullness
 						// * 12 + 1). Example: a full bar drains sqrt(13) * 0.1 = 0.36 each time;
 						// an empty bar drains 0.1.
-						this.LoseJuice(0.1f * (float)Math.Sqrt((double)(JuiceBar.fullness * 12f + 1f)), new Vector2(0f, 1f), false, 0.5f, 0.5f, false);
+						this.LoseJuice(0.1f * (float)Math.Sqrt(JuiceBar.fullness * 12f + 1f), new Vector2(0f, 1f), false, 0.5f, 0.5f, false);
 					}
 					switch (this.CurrentState)
 					{
@@ -1095,24 +1095,24 @@ namespace MaskGame
 								this.PlayerDirection = Input.instant_direction;
 								if (this.has_shotgun)
 								{
-									this.ApplyForce(new Vector2((float)(-(float)Input.instant_direction * 12), -5f));
+									this.ApplyForce(new Vector2(-Input.instant_direction * 12, -5f));
 									SoundEffectPlayer.Play(Player.shotgun, 1f, 0f);
 									// Three pellets leave 30 px ahead of and 30 px above the
 									// hurtbox centre. They travel 50 forward with y speeds -4, 0
 									// and 4, and the recoil pushes 12 backward.
-									this.ObjectRoom.Stuff.Add(new ShotgunBullet(this.Hurtbox.Center.ToVector2() + new Vector2((float)(this.PlayerDirection * 30), -30f), new Vector2((float)(this.PlayerDirection * 50), -4f), this.ObjectRoom));
-									this.ObjectRoom.Stuff.Add(new ShotgunBullet(this.Hurtbox.Center.ToVector2() + new Vector2((float)(this.PlayerDirection * 30), -30f), new Vector2((float)(this.PlayerDirection * 50), 0f), this.ObjectRoom));
-									this.ObjectRoom.Stuff.Add(new ShotgunBullet(this.Hurtbox.Center.ToVector2() + new Vector2((float)(this.PlayerDirection * 30), -30f), new Vector2((float)(this.PlayerDirection * 50), 4f), this.ObjectRoom));
+									this.ObjectRoom.Stuff.Add(new ShotgunBullet(this.Hurtbox.Center.ToVector2() + new Vector2(this.PlayerDirection * 30, -30f), new Vector2(this.PlayerDirection * 50, -4f), this.ObjectRoom));
+									this.ObjectRoom.Stuff.Add(new ShotgunBullet(this.Hurtbox.Center.ToVector2() + new Vector2(this.PlayerDirection * 30, -30f), new Vector2(this.PlayerDirection * 50, 0f), this.ObjectRoom));
+									this.ObjectRoom.Stuff.Add(new ShotgunBullet(this.Hurtbox.Center.ToVector2() + new Vector2(this.PlayerDirection * 30, -30f), new Vector2(this.PlayerDirection * 50, 4f), this.ObjectRoom));
 								}
 								else
 								{
 									// Backward motion is cancelled before the punch, so the lunge
 									// at frame 5 starts from rest.
-									if (this.Velocity.X * (float)this.PlayerDirection < 0f)
+									if (this.Velocity.X * this.PlayerDirection < 0f)
 									{
 										this.Velocity = new Vector2(0f, 0f);
 									}
-									this.ApplyForce(new Vector2((float)(-(float)Input.instant_direction * 3), 0f));
+									this.ApplyForce(new Vector2(-Input.instant_direction * 3, 0f));
 									this.punch_frames = 0;
 								}
 							}
@@ -1151,7 +1151,7 @@ namespace MaskGame
 										// With no direction held, the buff jumps straight up with
 										// -5.5 * ln(3.3 * jumpcharge + 1). Example: 30 frames give
 										// ln(100) = 4.61, about 25.3 up.
-										this.ApplyForce(new Vector2(0f, 5.5f * (float)Math.Log((double)(3.3f * (float)this.jumpcharge + 1f)) * -1f));
+										this.ApplyForce(new Vector2(0f, 5.5f * (float)Math.Log(3.3f * this.jumpcharge + 1f) * -1f));
 										this.CurrentState = Player.PlayerState.jump;
 									}
 									else
@@ -1162,23 +1162,23 @@ namespace MaskGame
 										// jumpcharge + 1). Example: 30 frames give x = 3 * 3.83 +
 										// 3 = 14.5 and y = -10 - 2 * 3.95 = -17.9. The roll costs
 										// a flat 1 juice on top of the charge cost.
-										this.ApplyForce(new Vector2((3f * (float)Math.Log((double)(1.5f * (float)this.jumpcharge + 1f)) + 3f) * (float)this.PlayerDirection, -10f - 2f * (float)Math.Log((double)(1.7f * (float)this.jumpcharge + 1f))));
+										this.ApplyForce(new Vector2((3f * (float)Math.Log(1.5f * this.jumpcharge + 1f) + 3f) * this.PlayerDirection, -10f - 2f * (float)Math.Log(1.7f * this.jumpcharge + 1f)));
 										this.CurrentState = Player.PlayerState.roll;
-										this.LoseJuice(1f, new Vector2((float)(-(float)this.PlayerDirection), -3f), false, 0.5f, 0.5f, false);
+										this.LoseJuice(1f, new Vector2(-this.PlayerDirection, -3f), false, 0.5f, 0.5f, false);
 									}
-									this.LoseJuice((float)this.jumpcharge * 0.05f, new Vector2(0f, 1f), false, 0.5f, 0.5f, false);
+									this.LoseJuice(this.jumpcharge * 0.05f, new Vector2(0f, 1f), false, 0.5f, 0.5f, false);
 									this.jumpcharge = 0;
 								}
 							}
 							break;
 						case Player.PlayerState.jump:
-							if ((Input.right || Input.left) && this.Velocity.X * (float)Input.instant_direction < 0f)
+							if ((Input.right || Input.left) && this.Velocity.X * Input.instant_direction < 0f)
 							{
-								this.ApplyForce(new Vector2((float)Input.instant_direction * 2f, 0f));
+								this.ApplyForce(new Vector2(Input.instant_direction * 2f, 0f));
 							}
 							else if (this.Velocity.X * this.Velocity.X < 22f)
 							{
-								this.ApplyForce(new Vector2((float)Input.movement_direction * 2f, 0f));
+								this.ApplyForce(new Vector2(Input.movement_direction * 2f, 0f));
 							}
 							if (this.IsOnGround(world))
 							{
@@ -1204,7 +1204,7 @@ namespace MaskGame
 							if (this.wallcollision || this.groundcollision)
 							{
 								SoundEffectPlayer.Play(Player.bounce, 1f, Math.Min(this.Velocity.LengthSquared() / 100f, 1f));
-								VibrationManager.Vibrate((int)(2.0 * Math.Sqrt((double)this.Velocity.LengthSquared())));
+								VibrationManager.Vibrate((int)(2.0 * Math.Sqrt(this.Velocity.LengthSquared())));
 								// Each bounce costs speed squared / 450 juice. Example: speed 15
 								// costs 225 / 450 = 0.5, vibrates for 2 * 15 = 30 and plays at
 								// pitch 1.
@@ -1217,9 +1217,9 @@ namespace MaskGame
 							this.HitboxSize = this.HurtboxSize;
 							// A roll stopped by a wall restarts at 5 toward the input, but only if
 							// that move is clear.
-							if (this.Velocity.X == 0f && !world.CheckCollision(this.Hurtbox, new Vector2((float)(5 * Input.instant_direction), -this.Gravity)))
+							if (this.Velocity.X == 0f && !world.CheckCollision(this.Hurtbox, new Vector2(5 * Input.instant_direction, -this.Gravity)))
 							{
-								this.Velocity.X = (float)(5 * Input.instant_direction);
+								this.Velocity.X = 5 * Input.instant_direction;
 							}
 							// The roll ends on the ground when no direction is held or the held
 							// direction opposes the motion.
@@ -1243,19 +1243,19 @@ namespace MaskGame
 							}
 							// Any speed below 10 in the held direction becomes exactly 8, so the
 							// buff runs at a fixed speed.
-							if (Input.movement_direction == 1 && this.Velocity.X < (float)(Input.movement_direction * 10))
+							if (Input.movement_direction == 1 && this.Velocity.X < Input.movement_direction * 10)
 							{
 								this.Velocity.X = 8f;
 								this.PlayerDirection = Input.direction;
 							}
-							else if (Input.movement_direction == -1 && this.Velocity.X > (float)(Input.movement_direction * 10))
+							else if (Input.movement_direction == -1 && this.Velocity.X > Input.movement_direction * 10)
 							{
 								this.Velocity.X = -8f;
 								this.PlayerDirection = Input.direction;
 							}
 							if (this.CurrentSprite.frame_event == 5)
 							{
-								this.LoseJuice(0.3f, new Vector2((float)(-(float)this.PlayerDirection * 3), -5f), false, 0.5f, 0.5f, false);
+								this.LoseJuice(0.3f, new Vector2(-this.PlayerDirection * 3, -5f), false, 0.5f, 0.5f, false);
 							}
 							break;
 						case Player.PlayerState.land:
@@ -1287,7 +1287,7 @@ namespace MaskGame
 								this.punch_frames++;
 								// The shotgun attack ends once forward speed is below 3, but not
 								// before frame 16.
-								if (this.Velocity.X * (float)this.PlayerDirection < 3f && this.punch_frames > 15)
+								if (this.Velocity.X * this.PlayerDirection < 3f && this.punch_frames > 15)
 								{
 									this.CurrentState = Player.PlayerState.idle;
 									this.punch_frames = 0;
@@ -1304,7 +1304,7 @@ namespace MaskGame
 								// recover sprite plays.
 								if (this.punch_frames == 5)
 								{
-									this.ApplyForce(new Vector2((float)this.PlayerDirection * 15f, 0f));
+									this.ApplyForce(new Vector2(this.PlayerDirection * 15f, 0f));
 									SoundEffectPlayer.Play(Player.woosh, 1f, 0f);
 								}
 								// The punch hitbox is live from frame 5 until the recover sprite
@@ -1370,7 +1370,7 @@ namespace MaskGame
 						// 60 frames per second. The charge sprite plays until that time passes the
 						// animation's full length, then the looping hold sprite takes over.
 						// Example: a 200 ms charge animation hands over at jumpcharge 12.
-						if ((float)(this.jumpcharge * 1000) / 60f < (float)(Player.slug_charge.totalFrames * Player.slug_charge.timeBetweenFrames))
+						if (this.jumpcharge * 1000 / 60f < Player.slug_charge.totalFrames * Player.slug_charge.timeBetweenFrames)
 						{
 							this.CurrentSprite = Player.slug_charge;
 						}
@@ -1460,7 +1460,7 @@ namespace MaskGame
 					}
 					else if (this.CurrentState == Player.PlayerState.charge_jump)
 					{
-						if ((float)(this.jumpcharge * 1000) / 60f < (float)(Player.human_charge.totalFrames * Player.human_charge.timeBetweenFrames))
+						if (this.jumpcharge * 1000 / 60f < Player.human_charge.totalFrames * Player.human_charge.timeBetweenFrames)
 						{
 							this.CurrentSprite = Player.human_charge;
 						}
@@ -1495,7 +1495,7 @@ namespace MaskGame
 							// The dash sprite stays while moving faster than 4, or until its
 							// animation finishes. Then the follow-through sprite plays, and its
 							// end returns to idle.
-							if ((float)Math.Sign(this.Velocity.X) * this.Velocity.X > 4f || (this.CurrentSprite == Player.human_saber && !this.CurrentSprite.isOver))
+							if (Math.Sign(this.Velocity.X) * this.Velocity.X > 4f || (this.CurrentSprite == Player.human_saber && !this.CurrentSprite.isOver))
 							{
 								this.CurrentSprite = Player.human_saber;
 							}
@@ -1529,7 +1529,7 @@ namespace MaskGame
 					}
 					else if (this.CurrentState == Player.PlayerState.charge_jump)
 					{
-						if ((float)(this.jumpcharge * 1000) / 60f < (float)(Player.buff_charge.totalFrames * Player.buff_charge.timeBetweenFrames))
+						if (this.jumpcharge * 1000 / 60f < Player.buff_charge.totalFrames * Player.buff_charge.timeBetweenFrames)
 						{
 							this.CurrentSprite = Player.buff_charge;
 						}
@@ -1613,7 +1613,7 @@ namespace MaskGame
 						{
 							this.CurrentSprite = Player.buff_punch_smear;
 						}
-						else if ((double)this.Velocity.LengthSquared() > 6.0 || this.punch_frames < 16)
+						else if (this.Velocity.LengthSquared() > 6.0 || this.punch_frames < 16)
 						{
 							this.CurrentSprite = Player.buff_punch;
 						}
@@ -1651,7 +1651,7 @@ namespace MaskGame
 							// The bump points from the enemy centre to the player. Its y is
 							// min(player, enemy) - enemy, which is zero or negative, so it never
 							// pushes down.
-							Vector2 bump = new Vector2((float)(this.Hurtbox.Center.X - ennemy.Hurtbox.Center.X), (float)(Math.Min(this.Hurtbox.Center.Y, ennemy.Hurtbox.Center.Y) - ennemy.Hurtbox.Center.Y));
+							Vector2 bump = new Vector2(this.Hurtbox.Center.X - ennemy.Hurtbox.Center.X, Math.Min(this.Hurtbox.Center.Y, ennemy.Hurtbox.Center.Y) - ennemy.Hurtbox.Center.Y);
 							if (bump == new Vector2(0f, 0f))
 							{
 								// Centres that coincide would normalize to NaN, so the bump goes
@@ -1669,7 +1669,7 @@ namespace MaskGame
 							}
 							// No damage from knocked enemies, during invulnerability, or from
 							// enemies with zero damage.
-							if (ennemy.enemyState != Ennemy.EnemyState.knocked && !this.invulnerability && (double)ennemy.damage > 0.0)
+							if (ennemy.enemyState != Ennemy.EnemyState.knocked && !this.invulnerability && ennemy.damage > 0.0)
 							{
 								this.LoseJuice(ennemy.damage, this.Velocity, true, 0.5f, 0.5f, false);
 								// Starts invulnerability on a hit. Later contacts do no damage
@@ -1684,7 +1684,7 @@ namespace MaskGame
 						if (car.Hurtbox.Intersects(this.Hurtbox))
 						{
 							Console.WriteLine("player car bump");
-							Vector2 bump = new Vector2((float)(this.Hurtbox.Center.X - car.Hurtbox.Center.X), (float)(Math.Min(this.Hurtbox.Center.Y, car.Hurtbox.Center.Y) - car.Hurtbox.Center.Y));
+							Vector2 bump = new Vector2(this.Hurtbox.Center.X - car.Hurtbox.Center.X, Math.Min(this.Hurtbox.Center.Y, car.Hurtbox.Center.Y) - car.Hurtbox.Center.Y);
 							if (bump == new Vector2(0f, 0f))
 							{
 								bump = new Vector2(0f, -1f);
@@ -1708,7 +1708,7 @@ namespace MaskGame
 					{
 						if (stuff.push_player)
 						{
-							Vector2 push = new Vector2((float)(this.Hurtbox.Center.X - stuff.Hurtbox.Center.X), (float)(Math.Min(this.Hurtbox.Center.Y, stuff.Hurtbox.Center.Y) - stuff.Hurtbox.Center.Y));
+							Vector2 push = new Vector2(this.Hurtbox.Center.X - stuff.Hurtbox.Center.X, Math.Min(this.Hurtbox.Center.Y, stuff.Hurtbox.Center.Y) - stuff.Hurtbox.Center.Y);
 							// A push with no horizontal part defaults to the left before
 							// normalizing. Its length is the object's push_force.
 							if (push.X == 0f)
@@ -1716,7 +1716,7 @@ namespace MaskGame
 								push.X = -1f;
 							}
 							push.Normalize();
-							push *= (float)stuff.push_force;
+							push *= stuff.push_force;
 							if (!world.CheckCollision(this.Hurtbox, push))
 							{
 								this.Velocity = push;
@@ -1728,10 +1728,10 @@ namespace MaskGame
 							// Pickups are queued in RemovedStuff because room.Stuff is being
 							// enumerated, and changing a List during foreach throws.
 							room.RemovedStuff.Add(stuff);
-							SoundEffectPlayer.Play(Player.getbit, 1f, (float)this.random.Next(0, 11) * 0.1f);
+							SoundEffectPlayer.Play(Player.getbit, 1f, this.random.Next(0, 11) * 0.1f);
 							VibrationManager.Vibrate(15);
 							// A pickup adds 1 juice only while juice is below the buff ceiling.
-							if ((double)this.juice < JuiceBar.BuffRange.Y)
+							if (this.juice < JuiceBar.BuffRange.Y)
 							{
 								this.juice += 1f;
 							}
@@ -1776,17 +1776,17 @@ namespace MaskGame
 			// Frames per row is texture width / frameWidth. The x offset is the column times
 			// frameWidth and the y offset the row times frameHeight, e.g. frame 5 of 4 per row
 			// sits at column 1 of row 1.
-			float offset_x = (float)(this.CurrentSprite.frameIndex % (this.CurrentSprite.Texture.Width / this.CurrentSprite.frameWidth) * this.CurrentSprite.frameWidth);
-			float offset_y = (float)(this.CurrentSprite.frameIndex / (this.CurrentSprite.Texture.Width / this.CurrentSprite.frameWidth) * this.CurrentSprite.frameHeight);
+			float offset_x = this.CurrentSprite.frameIndex % (this.CurrentSprite.Texture.Width / this.CurrentSprite.frameWidth) * this.CurrentSprite.frameWidth;
+			float offset_y = this.CurrentSprite.frameIndex / (this.CurrentSprite.Texture.Width / this.CurrentSprite.frameWidth) * this.CurrentSprite.frameHeight;
 			Player.Jam.Parameters["spritesheet_offset_x"].SetValue(offset_x);
 			Player.Jam.Parameters["spritesheet_offset_y"].SetValue(offset_y);
 			Player.Jam.Parameters["spritesheet_width"].SetValue((float)this.CurrentSprite.Texture.Width);
 			Player.Jam.Parameters["spritesheet_height"].SetValue((float)this.CurrentSprite.Texture.Height);
-			Player.Jam.Parameters["frame_number_x"].SetValue((float)this.CurrentSprite.Texture.Width / (float)this.CurrentSprite.frameWidth);
-			Player.Jam.Parameters["frame_number_y"].SetValue((float)this.CurrentSprite.Texture.Height / (float)this.CurrentSprite.frameHeight);
+			Player.Jam.Parameters["frame_number_x"].SetValue((float)this.CurrentSprite.Texture.Width / this.CurrentSprite.frameWidth);
+			Player.Jam.Parameters["frame_number_y"].SetValue((float)this.CurrentSprite.Texture.Height / this.CurrentSprite.frameHeight);
 			// The shader scroll cycles from 0 to 1 every 180 frames and restarts when the form
 			// changes.
-			Player.Jam.Parameters["scroll"].SetValue((float)this.form_frames / 180f % 1f);
+			Player.Jam.Parameters["scroll"].SetValue(this.form_frames / 180f % 1f);
 			Player.Jam.CurrentTechnique.Passes[0].Apply();
 			if (!this.invulnerability)
 			{
@@ -1840,7 +1840,7 @@ namespace MaskGame
 					// list is enough for them.
 					this.CurrentMaskPosition = this.CurrentMaskPositionList[0];
 				}
-				Vector2 sprite_origin = this.FeetPosition - new Vector2((float)(this.CurrentSprite.frameWidth / 2), (float)this.CurrentSprite.frameHeight) - this.MaskSpriteOffset;
+				Vector2 sprite_origin = this.FeetPosition - new Vector2(this.CurrentSprite.frameWidth / 2, this.CurrentSprite.frameHeight) - this.MaskSpriteOffset;
 				if (this.PlayerDirection == 1)
 				{
 					// Moves the mask halfway from its last position to the target each frame,
@@ -1854,7 +1854,7 @@ namespace MaskGame
 					// Facing left, the frame is mirrored, so the mask x becomes frameWidth - maskX
 					// - mask frame width. Example: frame 129 wide, mask at 58 and 40 wide gives
 					// 31.
-					this.MaskPosition = (sprite_origin + 2f * this.Velocity + new Vector2((float)this.CurrentSprite.frameWidth - this.CurrentMaskPosition.X - (float)Player.MaskSprite.frameWidth, this.CurrentMaskPosition.Y) + this.MaskPosition) / 2f;
+					this.MaskPosition = (sprite_origin + 2f * this.Velocity + new Vector2(this.CurrentSprite.frameWidth - this.CurrentMaskPosition.X - Player.MaskSprite.frameWidth, this.CurrentMaskPosition.Y) + this.MaskPosition) / 2f;
 				}
 			}
 			if (this.CurrentForm != Player.PlayerForm.dead)
@@ -1874,18 +1874,18 @@ namespace MaskGame
 			// The slime punch costs more as the bar fills: 0.3 + fullness * 1.5, e.g. 1.8 when
 			// full. Its lunge and juice use movement_direction, which can be 0 and leave only the
 			// -13 hop.
-			this.LoseJuice(0.3f + JuiceBar.fullness * 1.5f, new Vector2((float)(-(float)Input.movement_direction * 10), 0f), false, 0.5f, 0.5f, false);
-			this.ApplyForce(new Vector2((float)(14 * Input.movement_direction), -13f));
+			this.LoseJuice(0.3f + JuiceBar.fullness * 1.5f, new Vector2(-Input.movement_direction * 10, 0f), false, 0.5f, 0.5f, false);
+			this.ApplyForce(new Vector2(14 * Input.movement_direction, -13f));
 		}
 
 		private void AirKick()
 		{
-			this.LoseJuice(0.8f, new Vector2((float)(-this.PlayerDirection), -5f), false, 0.5f, 0.5f, false);
+			this.LoseJuice(0.8f, new Vector2(-this.PlayerDirection, -5f), false, 0.5f, 0.5f, false);
 			Input.double_tap_waiting_frames = 0;
 			this.CurrentState = Player.PlayerState.air_attack;
 			this.Velocity = new Vector2(0f, 0f);
 			this.PlayerDirection = Input.direction;
-			this.ApplyForce(new Vector2((float)(Input.direction * 3), -10f));
+			this.ApplyForce(new Vector2(Input.direction * 3, -10f));
 		}
 
 		private void Invulnerability()
@@ -1910,7 +1910,7 @@ namespace MaskGame
 			{
 				// The projected box uses the current HitboxSize. Roll and air_attack set it to the
 				// hurtbox earlier in this frame.
-				Vector2 feetPosition = this.FeetPosition + this.Velocity * (float)i + new Vector2(0f, this.Gravity * (float)i);
+				Vector2 feetPosition = this.FeetPosition + this.Velocity * i + new Vector2(0f, this.Gravity * i);
 				Rectangle rectangle = this.UpdateHitbox(feetPosition);
 				foreach (Room room in this.world.Rooms)
 				{
@@ -1930,7 +1930,7 @@ namespace MaskGame
 		{
 			for (int i = 0; i < frames; i++)
 			{
-				Vector2 feetPosition = this.FeetPosition + this.Velocity * (float)i + new Vector2(0f, this.Gravity * (float)i);
+				Vector2 feetPosition = this.FeetPosition + this.Velocity * i + new Vector2(0f, this.Gravity * i);
 				Rectangle rectangle = this.UpdateHitbox(feetPosition);
 				foreach (Room room in this.world.Rooms)
 				{
@@ -1952,7 +1952,7 @@ namespace MaskGame
 		{
 			for (int i = 0; i < frames; i++)
 			{
-				Vector2 feetPosition = this.FeetPosition + this.Velocity * (float)i + new Vector2(0f, this.Gravity * (float)i);
+				Vector2 feetPosition = this.FeetPosition + this.Velocity * i + new Vector2(0f, this.Gravity * i);
 				Rectangle rectangle = this.UpdateHitbox(feetPosition);
 				foreach (Room room in this.world.Rooms)
 				{
@@ -1983,17 +1983,17 @@ namespace MaskGame
 				{
 					// With no offset, the box is centred on the feet horizontally and rests on
 					// them.
-					result.X = (int)Math.Floor((double)(FPosition.X - this.HitboxSize.X / 2f));
-					result.Y = (int)Math.Floor((double)(FPosition.Y - this.HitboxSize.Y));
-					result.Width = (int)Math.Ceiling((double)this.HitboxSize.X);
-					result.Height = (int)Math.Ceiling((double)this.HitboxSize.Y);
+					result.X = (int)Math.Floor(FPosition.X - this.HitboxSize.X / 2f);
+					result.Y = (int)Math.Floor(FPosition.Y - this.HitboxSize.Y);
+					result.Width = (int)Math.Ceiling(this.HitboxSize.X);
+					result.Height = (int)Math.Ceiling(this.HitboxSize.Y);
 				}
 				else
 				{
-					result.X = (int)Math.Floor((double)(FPosition.X + this.HitboxOffset.X));
-					result.Y = (int)Math.Floor((double)(FPosition.Y + this.HitboxOffset.Y));
-					result.Width = (int)Math.Ceiling((double)this.HitboxSize.X);
-					result.Height = (int)Math.Ceiling((double)this.HitboxSize.Y);
+					result.X = (int)Math.Floor(FPosition.X + this.HitboxOffset.X);
+					result.Y = (int)Math.Floor(FPosition.Y + this.HitboxOffset.Y);
+					result.Width = (int)Math.Ceiling(this.HitboxSize.X);
+					result.Height = (int)Math.Ceiling(this.HitboxSize.Y);
 					if (this.PlayerDirection == -1)
 					{
 						// Mirrors an offset box about the feet when facing left. Example: the
@@ -2034,14 +2034,14 @@ namespace MaskGame
 					this.has_saber = false;
 					HUD.SabreIcon.enabled = false;
 					SoundEffectPlayer.Play(Player.lose_saber, 1f, 0f);
-					this.ObjectRoom.Particles.Add(new Debris(this.Hurtbox.Center.ToVector2(), this.ObjectRoom, PhysicalObject.SaberParticle, new Vector2((float)(-12 * this.PlayerDirection), -10f), 1f, 30, false));
+					this.ObjectRoom.Particles.Add(new Debris(this.Hurtbox.Center.ToVector2(), this.ObjectRoom, PhysicalObject.SaberParticle, new Vector2(-12 * this.PlayerDirection, -10f), 1f, 30, false));
 				}
 				else if (lost_weapon == 1)
 				{
 					this.has_shotgun = false;
 					HUD.ShotgunIcon.enabled = false;
 					SoundEffectPlayer.Play(Player.lose_saber, 1f, 0f);
-					this.ObjectRoom.Particles.Add(new Debris(this.Hurtbox.Center.ToVector2(), this.ObjectRoom, PhysicalObject.ShotgunParticle, new Vector2((float)(-12 * this.PlayerDirection), -10f), 1f, 30, false));
+					this.ObjectRoom.Particles.Add(new Debris(this.Hurtbox.Center.ToVector2(), this.ObjectRoom, PhysicalObject.ShotgunParticle, new Vector2(-12 * this.PlayerDirection, -10f), 1f, 30, false));
 				}
 			}
 			if (ByEnnemy)
@@ -2049,7 +2049,7 @@ namespace MaskGame
 				// Enemy damage grows 5% per room index from a base of half, and is capped at 50.
 				// Example: 20 damage in room 10 is 20 * 1.0 = 20; 30 damage in room 30 is 30 * 2.0
 				// = 60, capped to 50.
-				float damage = Quantity * (0.5f + (float)this.ObjectRoom.index * 0.05f);
+				float damage = Quantity * (0.5f + this.ObjectRoom.index * 0.05f);
 				if (damage > 50f)
 				{
 					damage = 50f;
@@ -2086,7 +2086,7 @@ namespace MaskGame
 				// Drops leave from a point given as a fraction of the hurtbox, with 0.5, 0.5 as
 				// its centre. Their speed is 1.3 * Direction plus x in -5..5 and an upward y in
 				// -10..-1.
-				this.ObjectRoom.Particles.Add(new JuiceParticle(this.Hurtbox.Location.ToVector2() + new Vector2((float)this.Hurtbox.Width * x_offset, (float)this.Hurtbox.Height * y_offset), 1.3f * Direction + new Vector2((float)PhysicalObject.r.Next(-5, 6), (float)PhysicalObject.r.Next(-10, 0)), this.ObjectRoom, 1, true));
+				this.ObjectRoom.Particles.Add(new JuiceParticle(this.Hurtbox.Location.ToVector2() + new Vector2(this.Hurtbox.Width * x_offset, this.Hurtbox.Height * y_offset), 1.3f * Direction + new Vector2(PhysicalObject.r.Next(-5, 6), PhysicalObject.r.Next(-10, 0)), this.ObjectRoom, 1, true));
 			}
 		}
 
@@ -2107,7 +2107,7 @@ namespace MaskGame
 				this.CurrentState = Player.PlayerState.air_attack;
 				this.Velocity.Y = -8f;
 				this.Velocity.X = Bump.X;
-				this.LoseJuice(0.5f, new Vector2((float)(-(float)this.PlayerDirection), -3f), false, 0.5f, 0.5f, false);
+				this.LoseJuice(0.5f, new Vector2(-this.PlayerDirection, -3f), false, 0.5f, 0.5f, false);
 				if (Bump.X > 0f)
 				{
 					this.PlayerDirection = -1;
@@ -2164,7 +2164,7 @@ namespace MaskGame
 					this.HurtboxSize = Player.human_hurtboxSize;
 					for (int i = 0; i < 30; i++)
 					{
-						Vector2 burst = new Vector2((float)PhysicalObject.r.Next(-100, 101), (float)PhysicalObject.r.Next(-100, 101));
+						Vector2 burst = new Vector2(PhysicalObject.r.Next(-100, 101), PhysicalObject.r.Next(-100, 101));
 						burst.Normalize();
 						burst *= 20f;
 						this.ObjectRoom.Particles.Add(new JuiceParticle(this.Hurtbox.Center.ToVector2(), burst, this.ObjectRoom, 1, true));
@@ -2187,7 +2187,7 @@ namespace MaskGame
 					this.CurrentForm = Player.PlayerForm.buff;
 					// A forward dash in progress without the shotgun keeps its attack state
 					// instead of playing the transform.
-					if (this.CurrentState == Player.PlayerState.attack && this.Velocity.X * (float)this.PlayerDirection > 0f && !this.has_shotgun)
+					if (this.CurrentState == Player.PlayerState.attack && this.Velocity.X * this.PlayerDirection > 0f && !this.has_shotgun)
 					{
 						this.CurrentState = Player.PlayerState.attack;
 					}
@@ -2199,7 +2199,7 @@ namespace MaskGame
 					Input.double_tap_waiting_frames = 0;
 					for (int j = 0; j < 30; j++)
 					{
-						Vector2 burst = new Vector2((float)PhysicalObject.r.Next(-100, 101), (float)PhysicalObject.r.Next(-100, 101));
+						Vector2 burst = new Vector2(PhysicalObject.r.Next(-100, 101), PhysicalObject.r.Next(-100, 101));
 						burst.Normalize();
 						burst *= 30f;
 						this.ObjectRoom.Particles.Add(new JuiceParticle(this.Hurtbox.Center.ToVector2(), burst, this.ObjectRoom, 1, true));
@@ -2230,7 +2230,7 @@ namespace MaskGame
 				this.Invulnerability();
 				this.juice -= 2f;
 				this.CurrentForm = Player.PlayerForm.slug;
-				if (this.CurrentState == Player.PlayerState.attack && this.Velocity.X * (float)this.PlayerDirection > 0f)
+				if (this.CurrentState == Player.PlayerState.attack && this.Velocity.X * this.PlayerDirection > 0f)
 				{
 					this.CurrentState = Player.PlayerState.attack;
 				}
@@ -2301,19 +2301,19 @@ namespace MaskGame
 			Vector2 step = this.Velocity;
 			if (step.Y > 0f)
 			{
-				step.Y = (float)Math.Ceiling((double)step.Y);
+				step.Y = (float)Math.Ceiling(step.Y);
 			}
 			if (step.X > 0f)
 			{
-				step.X = (float)Math.Ceiling((double)step.X);
+				step.X = (float)Math.Ceiling(step.X);
 			}
 			if (step.Y < 0f)
 			{
-				step.Y = (float)Math.Floor((double)step.Y);
+				step.Y = (float)Math.Floor(step.Y);
 			}
 			if (step.X < 0f)
 			{
-				step.X = (float)Math.Floor((double)step.X);
+				step.X = (float)Math.Floor(step.X);
 			}
 			// Any solid object the next hitbox would overlap is flagged as hit by the player. This
 			// is separate from blocking movement.
@@ -2348,8 +2348,8 @@ namespace MaskGame
 				this.groundcollision = true;
 			}
 			this.FeetPosition.Y = this.FeetPosition.Y + this.Velocity.Y;
-			this.Hurtbox.Y = (int)Math.Floor((double)(this.FeetPosition.Y - this.HurtboxSize.Y));
-			this.Hurtbox.Height = (int)Math.Floor((double)this.HurtboxSize.Y);
+			this.Hurtbox.Y = (int)Math.Floor(this.FeetPosition.Y - this.HurtboxSize.Y);
+			this.Hurtbox.Height = (int)Math.Floor(this.HurtboxSize.Y);
 			this.wallcollision = false;
 			foreach (Room room in world.Rooms)
 			{
@@ -2368,8 +2368,8 @@ namespace MaskGame
 				this.wallcollision = true;
 			}
 			this.FeetPosition.X = this.FeetPosition.X + this.Velocity.X;
-			this.Hurtbox.X = (int)Math.Floor((double)(this.FeetPosition.X - this.HurtboxSize.X / 2f));
-			this.Hurtbox.Width = (int)Math.Floor((double)this.HurtboxSize.X);
+			this.Hurtbox.X = (int)Math.Floor(this.FeetPosition.X - this.HurtboxSize.X / 2f);
+			this.Hurtbox.Width = (int)Math.Floor(this.HurtboxSize.X);
 		}
 
 		/// <summary>
@@ -2395,12 +2395,12 @@ namespace MaskGame
 				SoundEffectPlayer.Play(Player.game_over, 1f, 0f);
 				for (int i = 0; i < 60; i++)
 				{
-					Vector2 burst = new Vector2((float)PhysicalObject.r.Next(-100, 101), (float)PhysicalObject.r.Next(-100, 101));
+					Vector2 burst = new Vector2(PhysicalObject.r.Next(-100, 101), PhysicalObject.r.Next(-100, 101));
 					burst.Normalize();
 					burst *= 30f;
 					this.ObjectRoom.NewStuff.Add(new JuiceParticle(this.Hurtbox.Center.ToVector2(), burst, this.ObjectRoom, 1, false));
 				}
-				this.ObjectRoom.NewStuff.Add(new DroppedMask(this.FeetPosition, new Vector2((float)PhysicalObject.r.Next(-10, 10), (float)PhysicalObject.r.Next(-20, -5)) * 1.2f, Player.MaskSprite, this.ObjectRoom));
+				this.ObjectRoom.NewStuff.Add(new DroppedMask(this.FeetPosition, new Vector2(PhysicalObject.r.Next(-10, 10), PhysicalObject.r.Next(-20, -5)) * 1.2f, Player.MaskSprite, this.ObjectRoom));
 				// A zero hurtbox stops further contacts after death.
 				this.HurtboxSize = new Vector2(0f, 0f);
 			}
