@@ -40,13 +40,13 @@ Label = "Mask Up"
             var view = (View)g.Services.GetService(typeof(View));
             view.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.ImmersiveSticky;
 
-            SystemUiFlags uiOptions = (SystemUiFlags)(
+            SystemUiFlags uiOptions =
 SystemUiFlags.LowProfile
 | SystemUiFlags.HideNavigation
 | SystemUiFlags.ImmersiveSticky
 | SystemUiFlags.Fullscreen
 | SystemUiFlags.HideNavigation
-| SystemUiFlags.LayoutStable);
+| SystemUiFlags.LayoutStable;
 
             // Sticky immersive mode hides the status and navigation bars; a swipe shows them only
             // briefly before they hide again.

@@ -96,7 +96,7 @@ namespace MaskGame
             {
                 player.CurrentState = Player.PlayerState.pet;
                 // The player turns to face the dog; if X is equal, right is used.
-                player.PlayerDirection = (int)Math.Sign(Hurtbox.X - player.Hurtbox.X);
+                player.PlayerDirection = Math.Sign(Hurtbox.X - player.Hurtbox.X);
                 if (player.PlayerDirection == 0)
                     player.PlayerDirection = 1;
 
@@ -121,13 +121,13 @@ namespace MaskGame
             //This dog is doing smart shit
             if (player.FeetPosition.Y - FeetPosition.Y < -80)
             {
-                direction = (int)Math.Sign(player.FeetPosition.X - FeetPosition.X);
+                direction = Math.Sign(player.FeetPosition.X - FeetPosition.X);
                 ApplyForce(new Vector2(direction * 1.5f, -25));
                 enemyState = EnemyState.jump;
             }
             else
             {
-                direction = (int)Math.Sign(player.FeetPosition.X - FeetPosition.X);
+                direction = Math.Sign(player.FeetPosition.X - FeetPosition.X);
                 ApplyForce(new Vector2(direction * 4, -15));
                 enemyState = EnemyState.jump;
 

@@ -221,7 +221,7 @@ namespace MaskGame
             graphics.IsFullScreen = true;
             var ScreenWidth = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width;
             var ScreenHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
-            GlobalResizeRatio = Math.Max((float)ScreenWidth / (float)graphics.PreferredBackBufferWidth, (float)ScreenHeight / (float)graphics.PreferredBackBufferHeight);
+            GlobalResizeRatio = Math.Max((float)ScreenWidth / graphics.PreferredBackBufferWidth, (float)ScreenHeight / graphics.PreferredBackBufferHeight);
         }
 
         protected override void Initialize()
@@ -229,8 +229,8 @@ namespace MaskGame
             fr = new FrameCounter(2);
             float ScreenWidth = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width;
             float ScreenHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
-            float Aspect1 = (float)ScreenWidth * (float)graphics.PreferredBackBufferHeight / (float)(graphics.PreferredBackBufferWidth);
-            float Aspect2 = (float)ScreenHeight * (float)graphics.PreferredBackBufferWidth / (float)(graphics.PreferredBackBufferHeight);
+            float Aspect1 = ScreenWidth * graphics.PreferredBackBufferHeight / graphics.PreferredBackBufferWidth;
+            float Aspect2 = ScreenHeight * graphics.PreferredBackBufferWidth / graphics.PreferredBackBufferHeight;
             if(Aspect1 < ScreenHeight)
             {
                 ScreenHeight = Aspect1;
@@ -243,8 +243,8 @@ namespace MaskGame
             // Input receives the same size the scale matrix is built from, so touch and drawing
             // stay in step if this changes.
             Input.ReadScreenSize(new Vector2(ScreenWidth, ScreenHeight));
-            float ScreenWidthRatio = (float)ScreenWidth/graphics.PreferredBackBufferWidth;
-            float ScreenHeightRatio = (float)ScreenHeight/graphics.PreferredBackBufferHeight;
+            float ScreenWidthRatio = ScreenWidth/graphics.PreferredBackBufferWidth;
+            float ScreenHeightRatio = ScreenHeight/graphics.PreferredBackBufferHeight;
             // For example, a 2560x1440 display gives both ratios 2, so a sprite at (640, 360)
             // lands at the screen centre (1280, 720).
             matrix = Matrix.CreateScale(ScreenWidthRatio, ScreenHeightRatio, 1);

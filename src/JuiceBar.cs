@@ -63,7 +63,7 @@ namespace MaskGame
             // Not clamped: for example, juice 130 in human form gives (130 - 60) / 60, about 1.17,
             // so IsFull holds, and juice below the range gives a negative value and IsEmpty. Other
             // forms use the ±999 range and stay near 0.5.
-            fullness = (juice- JuiceRange.X) / (float)(JuiceRange.Y - JuiceRange.X);
+            fullness = (juice- JuiceRange.X) / (JuiceRange.Y - JuiceRange.X);
             if (timer>=180) { timer = 0; }
         }
         public static bool IsFull { get { return fullness >= 1; } }

@@ -68,7 +68,7 @@ namespace MaskGame
                 else if (ObjectRoom.GetParticleType() == 1) { CurrentSprite = particule_air_black; }
                 else { CurrentSprite = particule_air_bright; }
                 // In the air the streak sprite is rotated along its velocity.
-                Angle = (float)Math.Atan2((double)Velocity.Y, (double)Velocity.X);
+                Angle = (float)Math.Atan2(Velocity.Y, Velocity.X);
             }
 
             Vector2 RelativeVector = new Vector2(player.Hurtbox.Center.X - FeetPosition.X, player.Hurtbox.Center.Y - FeetPosition.Y);

@@ -647,9 +647,9 @@ namespace MaskGame
                             // The centre is picked so the sprite's half-width stays inside the
                             // floor. The floor top becomes the feet line, so the piece stands on
                             // the surface.
-                            Vector2 position = new Vector2(ground.X + (int)r.Next(furniture.frameWidth / 2, ground.Width - (int)furniture.frameWidth / 2), ground.Y);
+                            Vector2 position = new Vector2(ground.X + r.Next(furniture.frameWidth / 2, ground.Width - furniture.frameWidth / 2), ground.Y);
 
-                            Rectangle hitbox = new Rectangle((int)position.X - (int)furniture.frameWidth / 2, (int)position.Y - furniture.frameHeight, furniture.frameWidth, furniture.frameHeight);
+                            Rectangle hitbox = new Rectangle((int)position.X - furniture.frameWidth / 2, (int)position.Y - furniture.frameHeight, furniture.frameWidth, furniture.frameHeight);
                             bool inc = false;
                             // A candidate is dropped if it overlaps any floor rectangle or any
                             // decoration already placed. Each accepted hitbox is appended, so
@@ -687,9 +687,9 @@ namespace MaskGame
                             Sprite furniture = this.furnitureSpriteList[r.Next(0, this.furnitureSpriteList.Count)];
                             if (ground.Width  > furniture.frameWidth)
                             {
-                                Vector2 position = new Vector2(ground.X + (int)r.Next(furniture.frameWidth / 2, ground.Width - (int)furniture.frameWidth / 2), ground.Y);
+                                Vector2 position = new Vector2(ground.X + r.Next(furniture.frameWidth / 2, ground.Width - furniture.frameWidth / 2), ground.Y);
 
-                                Rectangle hitbox = new Rectangle((int)position.X - (int)furniture.frameWidth / 2, (int)position.Y - furniture.frameHeight, furniture.frameWidth, furniture.frameHeight);
+                                Rectangle hitbox = new Rectangle((int)position.X - furniture.frameWidth / 2, (int)position.Y - furniture.frameHeight, furniture.frameWidth, furniture.frameHeight);
                                 bool inc = false;
                                 foreach (Rectangle r in rectanglesounds)
                                 {

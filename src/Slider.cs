@@ -42,7 +42,7 @@ namespace MaskGame
                 }
                 if (grabed)
                 {
-                    fullness = (poscoord.X - Position.X)/(float)Length.X;
+                    fullness = (poscoord.X - Position.X)/Length.X;
                 }
                 if (fullness > 1) { fullness = 1; }
                 if (fullness < 0) { fullness = 0; }

@@ -501,7 +501,7 @@ namespace MaskGame
                     // Mixes index % 9 with the count of whole 9s inside index % 81, then wraps to
                     // 0..7, so the theme shifts in short runs. For index 100: 100 % 9 = 1 and 100
                     // % 81 = 19, 19 / 9 = 2, so (1 + 2) % 8 = 3, which is lab.
-                    int biome_index = (int)((player.ObjectRoom.index % 9 + (int)(player.ObjectRoom.index % (9 * 9) / 9.0)) % 8);
+                    int biome_index = (player.ObjectRoom.index % 9 + (int)(player.ObjectRoom.index % (9 * 9) / 9.0)) % 8;
                     if (biome_index < 2) biome = Room.Theme.pipe;
                     else if (biome_index < 4) biome = Room.Theme.lab;
                     else if (biome_index < 6) biome = Room.Theme.plant;
