@@ -557,7 +557,6 @@ namespace MaskGame
 				this.FeetPosition = this.ObjectRoom.Entrance + new Vector2(0f, -1f);
 				this.Velocity = new Vector2(0f, 0f);
 			}
-			Player.PlayerForm currentForm = this.CurrentForm;
 			// Hitbox size, offset and bounce are reset every frame. Only states that attack set
 			// them again below, so a state that forgets to set them deals no hits.
 			this.HitboxSize = new Vector2(0f, 0f);
@@ -568,7 +567,7 @@ namespace MaskGame
 			// transition is cleared every frame and set again only by the transform states and
 			// Upgrade/Downgrade. Invulnerability cannot expire while it is set.
 			this.transition = false;
-			switch (currentForm)
+			switch (this.CurrentForm)
 			{
 				case Player.PlayerForm.unhabited:
 					this.MaskPosition.X = this.FeetPosition.X - this.MaskSpriteOffset.X;
@@ -1352,8 +1351,7 @@ namespace MaskGame
 				}
 			}
 			this.PreviousSprite = this.CurrentSprite;
-			currentForm = this.CurrentForm;
-			switch (currentForm)
+			switch (this.CurrentForm)
 			{
 				case Player.PlayerForm.slug:
 					if (this.CurrentState == Player.PlayerState.run)

@@ -623,11 +623,9 @@ namespace MaskGame
             if (this.furnitureSpriteList != null && this.furnitureSpriteList.Count > 0)
             {
                 
-                int furniturenumber = number;
-
                 if (!spread)
                 {
-                    for (int i = 0; i < furniturenumber; i++)
+                    for (int i = 0; i < number; i++)
                     {
                         Rectangle ground = this.Ground[0];
                         
@@ -678,7 +676,7 @@ namespace MaskGame
                         // The nested Next biases the count toward small values. With 12 requested
                         // and 4 floors, the inner call gives 0 to 3, so m is 0 to 2 before being
                         // tripled, and each floor gets m placement attempts.
-                        int m = r.Next(0, r.Next(0, furniturenumber / this.Ground.Count + 1));
+                        int m = r.Next(0, r.Next(0, number / this.Ground.Count + 1));
                         m *= 3;
                         int count = 0;
 

@@ -37,7 +37,9 @@ namespace MaskGame
                 // Some keys are the French labels themselves, such as "Meilleur score : ". Callers
                 // pass these literal strings as keys.
                 case "français":
-                    Dictionary<string, string> D1 = new Dictionary<string, string>
+                    // Dic is replaced outright, so calling InitDicts again after a language change
+                    // swaps every text at once.
+                    Dic = new Dictionary<string, string>
                     {
                         {"S_press_right", "Laissez appuyé à droite de l'écran \n pour avancer à droite " },
                         {"S_press_left", "Laissez appuyé à gauche de l'écran \n pour avancer à gauche "},
@@ -71,9 +73,6 @@ namespace MaskGame
                         { "Neutre", "Neutre" }
                     };
 
-                    // Dic is replaced outright, so calling InitDicts again after a language change
-                    // swaps every text at once.
-                    Dic = D1;
                     SpriteDic = new Dictionary<string, Sprite>
                     {
                     };
@@ -83,7 +82,7 @@ namespace MaskGame
                 default:
                     // The "\n" in each value sets the on-screen line breaks, so they may differ
                     // between languages for the same key.
-                    Dictionary<string, string> D2 = new Dictionary<string, string>
+                    Dic = new Dictionary<string, string>
                     {
                         {"S_press_right", "Press and hold on the right \n to move right " },
                         {"S_press_left", "Press and hold on the left \n to move left "},
@@ -117,7 +116,6 @@ namespace MaskGame
                         { "Neutre","Neutral" }
                     };
 
-                    Dic = D2;
                     SpriteDic = new Dictionary<string, Sprite>
                     {
                     };

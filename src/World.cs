@@ -77,16 +77,14 @@ namespace MaskGame
                     // reuses the rooms already chained.
                     if(player.ObjectRoom.NextRoom == null)
                     {
-                        Room room = RandomRoom(player);
-                        player.ObjectRoom.NextRoom = room;
+                        player.ObjectRoom.NextRoom = RandomRoom(player);
                         player.ObjectRoom.NextRoom.PreviousRoom = player.ObjectRoom;
                         player.ObjectRoom.NextRoom.SetEntrance();
                         // At the last room of the fixed biomes, the new next room gets a special
                         // car arrow placed at the current room's entrance.
                         if (player.ObjectRoom.index == CumulatedBiomesLength[CumulatedBiomesLength.Count-1])
                         {
-                            Furniture furniture = new Furniture(Furniture.car_special_arrow, player.ObjectRoom.Entrance);
-                            player.ObjectRoom.NextRoom.furniture.Add(furniture);
+                            player.ObjectRoom.NextRoom.furniture.Add(new Furniture(Furniture.car_special_arrow, player.ObjectRoom.Entrance));
                         }
                     }
                     LoadedWorldHitbox.AddRange(player.ObjectRoom.NextRoom.Ground);
