@@ -61,9 +61,9 @@ SystemUiFlags.LowProfile
             // at whatever value it already had.
             try
             {
-                var l = Locale.GetDefault(Locale.Category.Display).GetDisplayLanguage(Locale.Default);
-                Console.WriteLine($"THIS IS THE LOCALE : {l}");
-                Translator.Game_Language = l;
+                var language = Locale.GetDefault(Locale.Category.Display).GetDisplayLanguage(Locale.Default);
+                Console.WriteLine($"THIS IS THE LOCALE : {language}");
+                Translator.Game_Language = language;
             }
             catch
             {

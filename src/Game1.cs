@@ -199,7 +199,7 @@ namespace MaskGame
         public static bool ignore_input;
         public Player player;
         World world;
-        FrameCounter fr;
+        FrameCounter frameCounter;
         int EntityLoaded;
         int ParticlesCount;
 
@@ -226,7 +226,7 @@ namespace MaskGame
 
         protected override void Initialize()
         {
-            fr = new FrameCounter(2);
+            frameCounter = new FrameCounter(2);
             float ScreenWidth = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width;
             float ScreenHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height;
             float Aspect1 = ScreenWidth * graphics.PreferredBackBufferHeight / graphics.PreferredBackBufferWidth;
@@ -325,7 +325,7 @@ namespace MaskGame
                 HUD.Update(gameTime, player, world);
             }
             SoundEffectPlayer.Update();
-            fr.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
+            frameCounter.Update((float)gameTime.ElapsedGameTime.TotalSeconds);
             // Reset before summing, or the totals would grow every frame. They count every room,
             // not just the visible one.
             EntityLoaded = 0;

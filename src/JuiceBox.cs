@@ -33,13 +33,13 @@ namespace MaskGame
             base.Update(gameTime, world, player);
             // A probe 2 units below catches another box underneath; the move is undone so boxes
             // can stack without sinking into each other.
-            Rectangle newr = Hurtbox;
-            newr.Offset(new Vector2(0, 2));
+            Rectangle below = Hurtbox;
+            below.Offset(new Vector2(0, 2));
             foreach (Room r in world.Rooms)
             {
             foreach (PhysicalObject o in r.Stuff)
                 {
-                    if (o is JuiceBox && o != this && o.Hurtbox.Intersects(newr)) 
+                    if (o is JuiceBox && o != this && o.Hurtbox.Intersects(below)) 
                     {
                         FeetPosition -= Velocity;
                         Velocity = Vector2.Zero;

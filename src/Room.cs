@@ -358,8 +358,8 @@ namespace MaskGame
             // The background runs one unit left of the entrance to the exit. It extends 4000 above
             // TopBG and reaches 1000 below the lower of entrance and exit: height is HeightBG plus
             // 5000.
-            Rectangle Ground = new Rectangle((int)Entrance.X-1, TopBG-4000, (int)(this.Exit.X-this.Entrance.X+1), (HeightBG+3000)+2000);
-            Game1.DrawRectangle(spriteBatch, Ground, Color.White, background_texture.Texture);
+            Rectangle background = new Rectangle((int)Entrance.X-1, TopBG-4000, (int)(this.Exit.X-this.Entrance.X+1), (HeightBG+3000)+2000);
+            Game1.DrawRectangle(spriteBatch, background, Color.White, background_texture.Texture);
             foreach (Furniture f in furniture)
             {
                 f.Draw(spriteBatch);
@@ -387,11 +387,11 @@ namespace MaskGame
             }
             // Thin textured strips 1000 deep hang just under the entrance and exit points, closing
             // the room's edges.
-            Rectangle Enter = new Rectangle((int)(Entrance.X) - 1, (int)Entrance.Y+2, 5, 1000);
-            Game1.DrawRectangle(spriteBatch, Enter, Color.White, ground_texture.Texture);
+            Rectangle entrance_strip = new Rectangle((int)(Entrance.X) - 1, (int)Entrance.Y+2, 5, 1000);
+            Game1.DrawRectangle(spriteBatch, entrance_strip, Color.White, ground_texture.Texture);
 
-            Rectangle Exit = new Rectangle((int)(this.Exit.X) - 5, (int)this.Exit.Y+2, 6, 1000);
-            Game1.DrawRectangle(spriteBatch, Exit, Color.White, ground_texture.Texture);
+            Rectangle exit_strip = new Rectangle((int)(this.Exit.X) - 5, (int)this.Exit.Y+2, 6, 1000);
+            Game1.DrawRectangle(spriteBatch, exit_strip, Color.White, ground_texture.Texture);
             foreach(PhysicalObject Particle in Particles)
             {
                 Particle.Draw(spriteBatch);
@@ -615,8 +615,8 @@ namespace MaskGame
             }
             // Holds the floor rectangles plus every accepted decoration hitbox. It is seeded with
             // a copy of Ground so adding hitboxes never changes the collision floors.
-            List<Rectangle> rectanglesounds = new List<Rectangle>();
-            rectanglesounds.AddRange(Ground);
+            List<Rectangle> occupied_rectangles = new List<Rectangle>();
+            occupied_rectangles.AddRange(Ground);
             
             // Bedrock sets no sprite list and white sets an empty one. Both skip placement here,
             // as does any theme with no case, which keeps its previous textures.
@@ -648,22 +648,22 @@ namespace MaskGame
                             Vector2 position = new Vector2(ground.X + r.Next(furniture.frameWidth / 2, ground.Width - furniture.frameWidth / 2), ground.Y);
 
                             Rectangle hitbox = new Rectangle((int)position.X - furniture.frameWidth / 2, (int)position.Y - furniture.frameHeight, furniture.frameWidth, furniture.frameHeight);
-                            bool inc = false;
+                            bool overlaps = false;
                             // A candidate is dropped if it overlaps any floor rectangle or any
                             // decoration already placed. Each accepted hitbox is appended, so
                             // later pieces never overlap earlier ones.
-                            foreach (Rectangle r in rectanglesounds)
+                            foreach (Rectangle occupied in occupied_rectangles)
                             {
-                                if (r.Intersects(hitbox))
+                                if (occupied.Intersects(hitbox))
                                 {
-                                    inc = true;
+                                    overlaps = true;
                                 }
                             }
 
-                            if (!inc)
+                            if (!overlaps)
                             {
                                 this.furniture.Add(new Furniture(furniture, position));
-                                rectanglesounds.Add(hitbox);
+                                occupied_rectangles.Add(hitbox);
                             }
                         }
 
@@ -688,19 +688,19 @@ namespace MaskGame
                                 Vector2 position = new Vector2(ground.X + r.Next(furniture.frameWidth / 2, ground.Width - furniture.frameWidth / 2), ground.Y);
 
                                 Rectangle hitbox = new Rectangle((int)position.X - furniture.frameWidth / 2, (int)position.Y - furniture.frameHeight, furniture.frameWidth, furniture.frameHeight);
-                                bool inc = false;
-                                foreach (Rectangle r in rectanglesounds)
+                                bool overlaps = false;
+                                foreach (Rectangle occupied in occupied_rectangles)
                                 {
-                                    if (r.Intersects(hitbox))
+                                    if (occupied.Intersects(hitbox))
                                     {
-                                        inc = true;
+                                        overlaps = true;
                                     }
                                 }
 
-                                if (!inc)
+                                if (!overlaps)
                                 {
                                     this.furniture.Add(new Furniture(furniture, position));
-                                    rectanglesounds.Add(hitbox);
+                                    occupied_rectangles.Add(hitbox);
                                 }
                             }
                             count++;

@@ -400,8 +400,8 @@ namespace MaskGame
                 // length. With lengths 10,14,15,13 and BiomeIndex 1 this is 10 + 14 = 24.
                 // BiomeIndex only ever advances by one per call, so it steps through the biomes as
                 // rooms are generated in order.
-                int biomelength = (BiomeIndex == 0 ? 0 : CumulatedBiomesLength[(BiomeIndex - 1) % BiomesLength.Count]) + BiomesLength[BiomeIndex % BiomesLength.Count];
-                if (player.ObjectRoom.index > biomelength) { 
+                int biome_end = (BiomeIndex == 0 ? 0 : CumulatedBiomesLength[(BiomeIndex - 1) % BiomesLength.Count]) + BiomesLength[BiomeIndex % BiomesLength.Count];
+                if (player.ObjectRoom.index > biome_end) { 
 
                     BiomeIndex++;
                 }
@@ -416,17 +416,17 @@ namespace MaskGame
                     return new Room(300, Room.Theme.car);
                 }
 
-                // first_biome and last_biome are cumulative room indices bounding the current
-                // biome, not biome numbers.
-                int first_biome = CumulatedBiomesLength[BiomeIndex] - BiomesLength[BiomeIndex];
-                int last_biome = CumulatedBiomesLength[BiomeIndex];
+                // first_room and last_room are the cumulative room indices bounding the current
+                // biome.
+                int first_room = CumulatedBiomesLength[BiomeIndex] - BiomesLength[BiomeIndex];
+                int last_room = CumulatedBiomesLength[BiomeIndex];
 
 
 
                 // Difficulty rises linearly from about 1 at the first room of a biome to about 6
-                // at its last. With first_biome 10, last_biome 24 and index 17 it gives 5 * 6 / 14
+                // at its last. With first_room 10, last_room 24 and index 17 it gives 5 * 6 / 14
                 // + 1, about 3.14.
-                float difficulty = 5f * (player.ObjectRoom.index - 1 - first_biome) / (last_biome - first_biome) +1 ;
+                float difficulty = 5f * (player.ObjectRoom.index - 1 - first_room) / (last_room - first_room) +1 ;
                 room_pool.Initialize(difficulty, biome);
                 int index = room_pool.Next();
                 // A weapon room replaces the drawn room with chance 1/220 while the player lacks
