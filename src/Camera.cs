@@ -14,7 +14,7 @@ namespace MaskGame
         static public Vector2 TopLeftCameraPosition;
         static public Vector2 CenterPositionDestination;
         static public float RegularZoom = 1.3f;
-        static public float Zoom = 1.3f;
+        static public float Zoom = RegularZoom;
         static public Vector2 RoomRail;
         static public Vector2 CenterPosition = new Vector2(0, 0);
         static public Vector2 CameraOffset = new Vector2(0, 0);

@@ -82,7 +82,7 @@ namespace MaskGame
                         player.ObjectRoom.NextRoom.SetEntrance();
                         // At the last room of the fixed biomes, the new next room gets a special
                         // car arrow placed at the current room's entrance.
-                        if (player.ObjectRoom.index == CumulatedBiomesLength[CumulatedBiomesLength.Count-1])
+                        if (player.ObjectRoom.index == EndOfTraditionnalBiomes)
                         {
                             player.ObjectRoom.NextRoom.furniture.Add(new Furniture(Furniture.car_special_arrow, player.ObjectRoom.Entrance));
                         }
@@ -511,7 +511,7 @@ namespace MaskGame
             }
             // A signpost numbered with the next index goes in every fourth room, but only while
             // the theme stays the same or once the fixed biomes are over.
-            if (player.ObjectRoom.theme == room.theme || player.ObjectRoom.index > CumulatedBiomesLength[CumulatedBiomesLength.Count - 1])
+            if (player.ObjectRoom.theme == room.theme || player.ObjectRoom.index > EndOfTraditionnalBiomes)
             {
                 if (player.ObjectRoom.index % 4 == 0)
                     room.furniture.Add(new Panneau(room.theme, room.Entrance, player.ObjectRoom.index + 1));
