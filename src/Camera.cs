@@ -96,7 +96,7 @@ namespace MaskGame
                     ForwardScroll -= (10 / (1f + 0.01f * Math.Abs(ForwardScroll)));
                 }
 
-                if(player.CurrentForm == Player.PlayerForm.dead || player.CurrentForm == default(Player.PlayerForm))
+                if(player.CurrentForm == Player.PlayerForm.dead || player.CurrentForm == Player.PlayerForm.unhabited)
                 {
                     CameraOffset = new Vector2(0, 0);
                     ForwardScroll = 0;
