@@ -2263,9 +2263,9 @@ namespace MaskGame
 			{
 				this.current_best_score = this.ObjectRoom.index;
 			}
-			// The arrow mask unlocks on reaching room 1 after the best room reached the final
-			// cumulated biome length.
-			if (this.ObjectRoom.index == 1 && this.current_best_score >= this.world.CumulatedBiomesLength[this.world.CumulatedBiomesLength.Count - 1] && !this.arrow_mask_obtained)
+			// The arrow mask unlocks on reaching room 1 after the best room reached the end of the
+			// fixed biomes.
+			if (this.ObjectRoom.index == 1 && this.current_best_score >= this.world.EndOfTraditionnalBiomes && !this.arrow_mask_obtained)
 			{
 				Mask.UnlockMask(15);
 				this.ChangeMask(15, true);
